@@ -107,7 +107,8 @@ public class ADSController : MonoBehaviour
 				// The ad has finished playing audio, so you can resume audio playback.
 			}
 		};
-
+		HZInterstitialAd.SetDisplayListener(listener);
+		HZInterstitialAd.Show();
 	}
 		
 	public void ShowVideoAds(int whichType, string logName, int coin = -1, Vector3 goldPos = new Vector3())
@@ -218,7 +219,8 @@ public class ADSController : MonoBehaviour
 				// The ad has finished playing audio, so you can resume audio playback.
 			}
 		};
-
+		HZIncentivizedAd.SetDisplayListener(listener);
+		HZIncentivizedAd.Show();
 	}
 
 	public bool isADSForceVideoReady()
@@ -313,6 +315,8 @@ public class ADSController : MonoBehaviour
 		HZBannerShowOptions showOptions = new HZBannerShowOptions();
 		showOptions.Position = HZBannerShowOptions.POSITION_BOTTOM;
 		showOptions.AllowAutomaticRefresh = true;
+		HZBannerAd.SetDisplayListener(listener);
+		HZBannerAd.ShowWithOptions(showOptions);
 	}
 
 	private IEnumerator StartHeyzapAd(){

@@ -550,9 +550,9 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private void InitPrefData()
     {
-        // Only the stars list is cleared before loading. The status list keeps adding entries, so
-        // calling this method again grows s_aLevelStatus unless it is cleared elsewhere.
+        // Both lists are cleared before loading, so a reload replaces the rows instead of adding to them.
         s_aLevelStars.Clear();
+        s_aLevelStatus.Clear();
 
         s_iTotalScore = PlayerPrefs.GetInt("lights_total_score", 0);
         int chapters = designLevel.Length;

@@ -92,8 +92,8 @@ public class TSSoundController : MonoBehaviour {
 			case SOUND_TYPE.GOBACK:
 				secondAudioSource.clip = gobackClip;
 				break;
-			// EAT_COIN sets no clip, so whatever clip played last is replayed.
 			case SOUND_TYPE.EAT_COIN:
+				secondAudioSource.clip = eatcoinClip;
 				break;
 			case SOUND_TYPE.CAPTURE:
 				secondAudioSource.clip = captureClip;
