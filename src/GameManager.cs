@@ -318,7 +318,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        bUseNoti = PlayerPrefs.GetInt("UseNoti", 1);
+        bUseNoti = PlayerPrefs.GetInt("UseNoti", 0);
         bUseVibrate = PlayerPrefs.GetInt("UseVibrate", 1);
         bUseSound = PlayerPrefs.GetInt("UseSound", 1);
 
@@ -1004,6 +1004,7 @@ public class GameManager : MonoBehaviour
             // After the last level, the transition animation plays twice over before level select
             // opens.
             yield return new WaitForSeconds(Transitioner.Instance._transitionBlockAnimationTime * 2);
+            Instance.is_canTouch = true;
             TSUIController.Instance.HideWin();
             TSUIController.Instance.ShowLevelSelect(currentLevel);
             TSUIController.Instance.ShowTip(MonoSingleton<LocalizationService>.Instance.GetTextByKey("WantMore"));

@@ -137,6 +137,7 @@ public class LosePanelController : MonoBehaviour {
     IEnumerator StartRestartGame()
     {
         GamePanelController.Instance.Reload();
+        GameManager.Instance.is_canTouch = true;
         yield return new WaitForSeconds(1.0f);
 		TSUIController.Instance.HideGoldGroup();
 		ClosePanel();
