@@ -162,8 +162,8 @@ public class TSNotification : MonoBehaviour
 
 				userData.Add ("event_type", "TIMELIMIT_GIFT");
 
-				// The timer value is cast to int and passed as the delay in seconds.
-				Manager.Instance.ScheduleNotification((int)GameManager.i_Gift_time, 
+				// The gift's end time, seconds since the epoch counted as the gift box counts them.
+				Manager.Instance.ScheduleNotification(TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0)).AddSeconds(GameManager.i_Gift_time), 
 					MonoSingleton<LocalizationService>.Instance.GetTextByKey ("NotiTitle2"),
 					MonoSingleton<LocalizationService>.Instance.GetTextByKey ("NotiContent5"),
 					TIMELIMIT_GIFT, 
