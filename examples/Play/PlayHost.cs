@@ -475,6 +475,15 @@ public class PlayHost
         {
             lines.Add("movable block " + mb.BlockArea.name + " at " + Pos(mb.BlockArea.transform.position));
         }
+        foreach (AutoMoveBlockController amb in level.GetComponentsInChildren<AutoMoveBlockController>())
+        {
+            lines.Add("moving block " + amb.BlockArea.name + " at " + Pos(amb.BlockArea.transform.position));
+        }
+        foreach (BlockReflectFading fade in level.GetComponentsInChildren<BlockReflectFading>())
+        {
+            Collider2D c = fade.obj_BlockReflect.GetComponent<Collider2D>();
+            lines.Add("fading block " + fade.obj_BlockReflect.name + ": alpha " + fade.obj_BlockReflect.GetComponent<Image>().color.a.ToString("0.0", Inv) + (c != null && !c.enabled ? ", passable" : ""));
+        }
         GameObject ball = GameObject.Find("ShootBall(Clone)");
         if (ball != null && ball.transform.IsChildOf(level.transform))
         {

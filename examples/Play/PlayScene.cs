@@ -182,7 +182,8 @@ public static class PlayScene
 
     /// <summary>A level: launcher, sight, end point, two coin places, blocks (a reflector, a saw block, a switch that
     /// flips the saws or fades the block); level 1 has the guide text, level 2 a movable block and a magnet, level 3
-    /// a fading saw block and fire, level 4 another aim range, level 5 saws hidden until the switch.</summary>
+    /// a fading saw block and fire, level 4 another aim range, a fading reflector and a moving block, level 5 saws hidden
+    /// until the switch.</summary>
     static GameObject BuildLevel(GameObject parent, int index, GameObject ball, GameObject coin, GameObject endpoint, GameObject sawTooth)
     {
         float min = index == 3 ? 10 : -45, max = index == 3 ? 80 : 45;
@@ -240,6 +241,20 @@ public static class PlayScene
         {
             GameObject fire = Tag(Img(blocks, "FireEmitter", 300, 300).gameObject, "FireEmitter");
             Trigger<BoxCollider2D>(fire);
+        }
+        if (index == 3)
+        {
+            BlockReflectFading fading = reflect.AddComponent<BlockReflectFading>();
+            fading.obj_BlockReflect = reflect;
+            fading.speed = 0.5f;
+            fading.fAlphaMin = 0.2f;
+            GameObject moving = Tag(Img(blocks, "MovingBlock", -200, 0).gameObject, "Block_reflect_collider");
+            moving.AddComponent<BoxCollider2D>();
+            AutoMoveBlockController mover = moving.AddComponent<AutoMoveBlockController>();
+            mover.BlockArea = moving;
+            mover.speed = 2;
+            mover.moveDistance = 200;
+            mover.isLoop = true;
         }
         GameObject[] guides = new GameObject[0];
         if (index == 0)
