@@ -422,6 +422,8 @@ public class PlayHost
         Rec(lines, "ads", Heyzap.HeyzapAds.Shown);
         Rec(lines, "store", UnityEngine.Purchasing.StoreStandIn.Calls);
         Rec(lines, "sign-in", GooglePlayGames.PlayGamesPlatform.Calls);
+        Rec(lines, "analytics", Firebase.FirebaseApp.Calls);
+        Rec(lines, "attribution", AppsFlyer.Calls);
         Rec(lines, "transition", Transitioner.Instance != null ? Transitioner.Instance.Transitions : null);
         Rec(lines, "url", Application.OpenedUrls);
         Rec(lines, "scene", UnityEngine.SceneManagement.SceneManager.Loaded);

@@ -506,7 +506,8 @@ public static class PlayScene
         c.Btn_Watchvideo = Btn(c.watchVideoObject, "Btn_Watchvideo", c.WatchFreeVideo);
         c.txt_freecount = Txt(c.watchVideoObject, "txt_freecount");
         c.obj_AskFriend = Btn(c.DownObject, "obj_AskFriend", c.AskFriend, 100, 0).gameObject;
-        c.btn_SkipLevel = Btn(c.DownObject, "btn_SkipLevel", () => ui.ShowConfirm(TSConfirmPanel.CONFIRM_TYPE_SKIPLEVEL), 250, 0);
+        // Nothing reads btn_SkipLevel; the skip confirm's Yes closes the lose panel, so skipping is the lose panel's SkipBtn.
+        c.btn_SkipLevel = Btn(c.DownObject, "btn_SkipLevel", null, 250, 0);
         c.PauseBtn = Btn(c.DownObject, "PauseBtn", c.PauseClick, 400, 0).gameObject;
         c.btn_Exitgame = Btn(panel, "btn_Exitgame", () => ui.ShowConfirm(TSConfirmPanel.CONFIRM_TYPE_QUITGAME), 440, 850);
         c.obj_GiftBox = Btn(panel, "obj_GiftBox", ui.ShowGiftBox, -440, 850).gameObject;

@@ -103,7 +103,11 @@ namespace UnityEngine
             while (!m_Done && m_Stack.Count > 0)
             {
                 IEnumerator top = m_Stack.Peek();
-                if (!top.MoveNext()) { m_Stack.Pop(); continue; }
+                bool more;
+                // As in Unity, an exception ends the coroutine and is logged; the frame goes on.
+                try { more = top.MoveNext(); }
+                catch (Exception e) { EngineLoop.Exceptions.Add(e); Debug.LogException(e); m_Done = true; return; }
+                if (!more) { m_Stack.Pop(); continue; }
                 object y = top.Current;
                 if (y is IEnumerator) { m_Stack.Push((IEnumerator)y); continue; }
                 if (y is WaitForSeconds) m_WakeScaled = Time.time + ((WaitForSeconds)y).m_Seconds;
