@@ -431,6 +431,7 @@ public class PlayHost
         TSSoundController sound = TSSoundController.Instance;
         Rec(lines, "sound", sound != null && sound.secondAudioSource != null ? sound.secondAudioSource.Played : null);
         if (sound != null && sound.secondAudioSource != null && sound.secondAudioSource.mute) lines.Add("sound muted");
+        if (sound != null && sound.mainAudioSource != null) lines.Add("music volume " + sound.mainAudioSource.volume.ToString("0.0", Inv) + (sound.mainAudioSource.mute ? ", muted" : ""));
         return lines;
     }
 

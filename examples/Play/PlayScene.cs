@@ -704,6 +704,9 @@ public static class PlayScene
         GuidePanelController c = panel.AddComponent<GuidePanelController>();
         c.obj_DescPanel = Img(panel, "obj_DescPanel").gameObject;
         c.obj_MoveBlockPanel = Img(panel, "obj_MoveBlockPanel").gameObject;
+        // The two pages' art, as a text each so that show tells them apart.
+        Txt(c.obj_DescPanel, "txt_Desc", "Drag to aim, let go to shoot, reach the end point");
+        Txt(c.obj_MoveBlockPanel, "txt_MoveBlock", "Drag the movable blocks to clear a path");
         Btn(panel, "CloseBtn", c.closeClick, 440, 850);
         return panel;
     }
