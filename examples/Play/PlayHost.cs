@@ -422,6 +422,8 @@ public class PlayHost
         Rec(lines, "ads", Heyzap.HeyzapAds.Shown);
         Rec(lines, "store", UnityEngine.Purchasing.StoreStandIn.Calls);
         Rec(lines, "sign-in", GooglePlayGames.PlayGamesPlatform.Calls);
+        Rec(lines, "analytics", Firebase.FirebaseApp.Calls);
+        Rec(lines, "attribution", AppsFlyer.Calls);
         Rec(lines, "transition", Transitioner.Instance != null ? Transitioner.Instance.Transitions : null);
         Rec(lines, "url", Application.OpenedUrls);
         Rec(lines, "scene", UnityEngine.SceneManagement.SceneManager.Loaded);
@@ -429,6 +431,7 @@ public class PlayHost
         TSSoundController sound = TSSoundController.Instance;
         Rec(lines, "sound", sound != null && sound.secondAudioSource != null ? sound.secondAudioSource.Played : null);
         if (sound != null && sound.secondAudioSource != null && sound.secondAudioSource.mute) lines.Add("sound muted");
+        if (sound != null && sound.mainAudioSource != null) lines.Add("music volume " + sound.mainAudioSource.volume.ToString("0.0", Inv) + (sound.mainAudioSource.mute ? ", muted" : ""));
         return lines;
     }
 

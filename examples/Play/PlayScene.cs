@@ -521,7 +521,8 @@ public static class PlayScene
         c.Btn_Watchvideo = Btn(c.watchVideoObject, "Btn_Watchvideo", c.WatchFreeVideo);
         c.txt_freecount = Txt(c.watchVideoObject, "txt_freecount");
         c.obj_AskFriend = Btn(c.DownObject, "obj_AskFriend", c.AskFriend, 100, 0).gameObject;
-        c.btn_SkipLevel = Btn(c.DownObject, "btn_SkipLevel", () => ui.ShowConfirm(TSConfirmPanel.CONFIRM_TYPE_SKIPLEVEL), 250, 0);
+        // Nothing reads btn_SkipLevel; the skip confirm's Yes closes the lose panel, so skipping is the lose panel's SkipBtn.
+        c.btn_SkipLevel = Btn(c.DownObject, "btn_SkipLevel", null, 250, 0);
         c.PauseBtn = Btn(c.DownObject, "PauseBtn", c.PauseClick, 400, 0).gameObject;
         c.btn_Exitgame = Btn(panel, "btn_Exitgame", () => ui.ShowConfirm(TSConfirmPanel.CONFIRM_TYPE_QUITGAME), 440, 850);
         c.obj_GiftBox = Btn(panel, "obj_GiftBox", ui.ShowGiftBox, -440, 850).gameObject;
@@ -718,6 +719,9 @@ public static class PlayScene
         GuidePanelController c = panel.AddComponent<GuidePanelController>();
         c.obj_DescPanel = Img(panel, "obj_DescPanel").gameObject;
         c.obj_MoveBlockPanel = Img(panel, "obj_MoveBlockPanel").gameObject;
+        // The two pages' art, as a text each so that show tells them apart.
+        Txt(c.obj_DescPanel, "txt_Desc", "Drag to aim, let go to shoot, reach the end point");
+        Txt(c.obj_MoveBlockPanel, "txt_MoveBlock", "Drag the movable blocks to clear a path");
         Btn(panel, "CloseBtn", c.closeClick, 440, 850);
         return panel;
     }
