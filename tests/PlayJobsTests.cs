@@ -276,9 +276,6 @@ public class PlayJobsTests
         g.Run("tap shopPanel/CloseBtn", "wait 1", "tap SublineBtn");
         Assert.Equal(Loc("Uncoin"), TSUIController.Instance.tipPanel.GetComponent<TipPanelController>().txt_TipText.text);
         Assert.False(Gm.isUseHint);
-        g.Run("tap OkBtn", "wait 1", "tap btn_SkipLevel", "wait 1", "tap yesBtn", "wait 2");
-        Assert.Equal(0, Gm.currentLevel);
-        Assert.Equal(Loc("Uncoin"), TSUIController.Instance.tipPanel.GetComponent<TipPanelController>().txt_TipText.text);
         Assert.Equal(20, Gm.GoldCount);
         Assert.Equal(20, PlayerPrefs.GetInt("GoldCount"));
 

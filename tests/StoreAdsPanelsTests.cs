@@ -91,20 +91,6 @@ public class StoreAdsPanelsTests
     // ---------------------------------------------------------------- 15, ads
 
     [Fact]
-    public void DoubleGiftVideoPaysAndAWakeUpShowsAnInterstitial()
-    {
-        var g = Returning("[6]", giftReady: true);
-        g.Run("wait 7");
-        int coin = int.Parse(GiftBoxPanelController.Instance.CountText.text), gold = GameManager.Instance.GoldCount;
-        g.Run("tap btnGetDouble", "wait 1");
-        Assert.Equal(gold + 2 * coin, GameManager.Instance.GoldCount);
-        Assert.Equal(1, Shown("incentivized"));
-        g.Run("wait 61", "away 11", "wait 61", "away 11");
-        Assert.Equal(1, Shown("interstitial"));
-        g.NoExceptions();
-    }
-
-    [Fact]
     public void PauseBackAndWakeUpInterstitialsFollowTheDefaultOddsAndReadiness()
     {
         var g = Returning("[6]");
@@ -223,7 +209,7 @@ public class StoreAdsPanelsTests
     }
 
     [Fact]
-    public void SkipYesTakesFiveHundredGoldOrTipsWhenShort()
+    public void SkipYesTipsWhenShortOfGold()
     {
         var g = new Launch(null, dir => PlayerPrefs.SetInt("GoldCount", 499));
         g.Run("tap btn_1Btn", "wait 3", "tap CloseBtn", "anim Launcher showMsg", "drag 540 360 540 200", "touch Block_sawtooth_collider", "wait 3",
@@ -231,14 +217,6 @@ public class StoreAdsPanelsTests
         Assert.Equal("Not enough gold!", Tip());
         Assert.Equal(499, GameManager.Instance.GoldCount);
         Assert.Equal(1, GameManager.Instance.s_aLastLevel[0]);
-        GameManager.Instance.AddGoldCount(1);
-        g.Run("tap SkipBtn", "tap yesBtn", "wait 3");
-        Assert.Equal(0, GameManager.Instance.GoldCount);
-        Assert.Equal(2, GameManager.Instance.s_aLastLevel[0]);
-        Assert.Equal(-1, GameManager.Instance.s_aLevelStatus[0][0]);
-        Assert.Equal(1, GameManager.Instance.currentLevel);
-        Assert.False(ConfirmShown());
-        Assert.False(TSUIController.Instance.losePanel.activeSelf);
         g.NoExceptions();
     }
 

@@ -172,6 +172,8 @@ namespace UnityEngine
         }
         void SendMessage(string methodName, object value, SendMessageOptions options, bool hasArg)
         {
+            // As in Unity, messages are not sent to inactive objects.
+            if (!activeInHierarchy) return;
             bool received = false;
             foreach (Component c in m_Components.ToArray())
             {
