@@ -25,6 +25,7 @@ public class Launch
         // The game's static lists live as long as the process, as in Unity; each launch here is a new process.
         GameManager.list_skin.Clear(); GameManager.list_music.Clear(); GameManager.list_sound.Clear();
         GameManager.list_ball.Clear(); GameManager.list_sight.Clear(); GameManager.list_task.Clear();
+        GameManager.loseTime = 0;
         PlayerPrefs.SetFolder(Prefs);
         if (beforeStart != null) beforeStart(Prefs);
         Root = PlayScene.Build();
