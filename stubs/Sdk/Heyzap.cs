@@ -37,34 +37,36 @@ namespace Heyzap
 		}
 	}
 
+	// One kind of ad: available once fetched, used up when shown; showing tells the listener each state in turn.
+	internal class AdSlot
+	{
+		internal bool fetched;
+
+		internal void Show(string kind, Action<string> tell, params string[] states)
+		{
+			if (!fetched)
+			{
+				if (tell != null) tell("failed");
+				return;
+			}
+			fetched = false;
+			HeyzapAds.Shown.Add(kind);
+			if (tell != null) foreach (string state in states) tell(state);
+		}
+	}
+
 	public static class HZInterstitialAd
 	{
 		public delegate void AdDisplayListener(string state, string tag);
 
 		static AdDisplayListener listener;
-		static bool fetched;
+		static readonly AdSlot slot = new AdSlot();
 
 		public static void SetDisplayListener(AdDisplayListener displayListener) { listener = displayListener; }
-		public static void Fetch() { fetched = true; }
-		public static bool IsAvailable() { return fetched; }
-
-		public static void Show()
-		{
-			if (!fetched)
-			{
-				if (listener != null) listener("failed", "default");
-				return;
-			}
-			fetched = false;
-			HeyzapAds.Shown.Add("interstitial");
-			if (listener != null)
-			{
-				listener("show", "default");
-				listener("hide", "default");
-			}
-		}
-
-		internal static void Reset() { listener = null; fetched = false; }
+		public static void Fetch() { slot.fetched = true; }
+		public static bool IsAvailable() { return slot.fetched; }
+		public static void Show() { slot.Show("interstitial", listener == null ? null : (Action<string>)(st => listener(st, "default")), "show", "hide"); }
+		internal static void Reset() { listener = null; slot.fetched = false; }
 	}
 
 	public static class HZIncentivizedAd
@@ -72,30 +74,16 @@ namespace Heyzap
 		public delegate void AdDisplayListener(string state, string tag);
 
 		static AdDisplayListener listener;
-		static bool fetched;
+		static readonly AdSlot slot = new AdSlot();
 
 		public static void SetDisplayListener(AdDisplayListener displayListener) { listener = displayListener; }
-		public static void Fetch() { fetched = true; }
-		public static bool IsAvailable() { return fetched; }
-
+		public static void Fetch() { slot.fetched = true; }
+		public static bool IsAvailable() { return slot.fetched; }
 		public static void Show()
 		{
-			if (!fetched)
-			{
-				if (listener != null) listener("failed", "default");
-				return;
-			}
-			fetched = false;
-			HeyzapAds.Shown.Add("incentivized");
-			if (listener != null)
-			{
-				listener("show", "default");
-				listener("incentivized_result_complete", "default");
-				listener("hide", "default");
-			}
+			slot.Show("incentivized", listener == null ? null : (Action<string>)(st => listener(st, "default")), "show", "incentivized_result_complete", "hide");
 		}
-
-		internal static void Reset() { listener = null; fetched = false; }
+		internal static void Reset() { listener = null; slot.fetched = false; }
 	}
 
 	public class HZBannerShowOptions
