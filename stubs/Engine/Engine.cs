@@ -104,9 +104,9 @@ namespace UnityEngine
             {
                 IEnumerator top = m_Stack.Peek();
                 bool more;
-                // As in Unity, an exception ends the coroutine and is logged; the frame goes on.
+                // An exception ends the coroutine.
                 try { more = top.MoveNext(); }
-                catch (Exception e) { EngineLoop.Exceptions.Add(e); Debug.LogException(e); m_Done = true; return; }
+                catch (Exception e) { EngineLoop.Report(e); m_Done = true; return; }
                 if (!more) { m_Stack.Pop(); continue; }
                 object y = top.Current;
                 if (y is IEnumerator) { m_Stack.Push((IEnumerator)y); continue; }
@@ -163,13 +163,13 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.frameCount++;
             MonoBehaviour[] live = s_Behaviours.Where(b => !b.m_Destroyed).ToArray();
-            foreach (MonoBehaviour b in live) if (b.isActiveAndEnabled && !b.m_Started) { b.m_Started = true; Call(b, "Start", new object[0], false); }
+            foreach (MonoBehaviour b in live) if (b.isActiveAndEnabled && !b.m_Started) { b.m_Started = true; Call(b, "Start", new object[0]); }
             if (Time.deltaTime > 0)
             {
-                foreach (MonoBehaviour b in live) if (b.isActiveAndEnabled) Call(b, "FixedUpdate", new object[0], false);
+                foreach (MonoBehaviour b in live) if (b.isActiveAndEnabled) Call(b, "FixedUpdate", new object[0]);
                 foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>()) body.Step(Time.deltaTime);
             }
-            foreach (MonoBehaviour b in live) if (b.isActiveAndEnabled && b.m_Started) Call(b, "Update", new object[0], false);
+            foreach (MonoBehaviour b in live) if (b.isActiveAndEnabled && b.m_Started) Call(b, "Update", new object[0]);
             foreach (MonoBehaviour b in live)
             {
                 if (b.m_Destroyed) continue;
@@ -177,12 +177,12 @@ namespace UnityEngine
                 {
                     if (!b.m_Invokes.Contains(inv) || Time.time < inv.due - 1e-5f) continue;
                     if (inv.repeat < 0) b.m_Invokes.Remove(inv); else inv.due += Math.Max(inv.repeat, 1e-3f);
-                    if (!Call(b, inv.name, new object[0], true)) Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + inv.name + " couldn't be called.");
+                    if (!Call(b, inv.name, new object[0])) Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + inv.name + " couldn't be called.");
                 }
                 foreach (Coroutine co in b.m_Coroutines.ToArray()) if (!co.m_Done && co.Ready) co.Step();
                 b.m_Coroutines.RemoveAll(c => c.m_Done);
             }
-            foreach (MonoBehaviour b in live) if (b.isActiveAndEnabled && b.m_Started) Call(b, "LateUpdate", new object[0], false);
+            foreach (MonoBehaviour b in live) if (b.isActiveAndEnabled && b.m_Started) Call(b, "LateUpdate", new object[0]);
             foreach (var d in s_DelayedDestroy.ToArray())
                 if (Time.time >= d.Key) { s_DelayedDestroy.Remove(d); s_PendingDestroy.Add(d.Value); }
             FlushDestroys();
@@ -211,7 +211,7 @@ namespace UnityEngine
         public static void Broadcast(string message, object arg)
         {
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
-                if (!b.m_Destroyed && b.gameObject.activeInHierarchy) Call(b, message, new[] { arg }, false);
+                if (!b.m_Destroyed && b.gameObject.activeInHierarchy) Call(b, message, new[] { arg });
         }
 
         /// <summary>Destroys every object and resets the clock (between tests).</summary>
@@ -237,9 +237,8 @@ namespace UnityEngine
             s_Behaviours.Add(b);
             if (c.gameObject.activeInHierarchy)
             {
-                b.m_Awoken = true;
-                Call(b, "Awake", new object[0], false);
-                if (b.enabled && !b.m_Destroyed) Call(b, "OnEnable", new object[0], false);
+                Wake(b);
+                if (b.enabled && !b.m_Destroyed) Call(b, "OnEnable", new object[0]);
             }
         }
 
@@ -247,15 +246,15 @@ namespace UnityEngine
         {
             var b = c as MonoBehaviour;
             if (b == null) return;
-            if (c.enabled) { Wake(b); Call(b, "OnEnable", new object[0], false); }
-            else Call(b, "OnDisable", new object[0], false);
+            if (c.enabled) { Wake(b); Call(b, "OnEnable", new object[0]); }
+            else Call(b, "OnDisable", new object[0]);
         }
 
         static void Wake(MonoBehaviour b)
         {
             if (b.m_Awoken) return;
             b.m_Awoken = true;
-            Call(b, "Awake", new object[0], false);
+            Call(b, "Awake", new object[0]);
         }
 
         /// <summary>After a change that may have changed an object's activeInHierarchy, sends Awake/OnEnable or OnDisable.</summary>
@@ -280,7 +279,7 @@ namespace UnityEngine
             {
                 if (b.m_Destroyed || !b.gameObject.activeInHierarchy) continue;
                 Wake(b);
-                if (b.enabled && !b.m_Destroyed && b.gameObject.activeInHierarchy) Call(b, "OnEnable", new object[0], false);
+                if (b.enabled && !b.m_Destroyed && b.gameObject.activeInHierarchy) Call(b, "OnEnable", new object[0]);
             }
         }
 
@@ -291,7 +290,7 @@ namespace UnityEngine
                 if (b.m_Destroyed || !b.m_Awoken) continue;
                 foreach (Coroutine c in b.m_Coroutines) c.m_Done = true;
                 b.m_Coroutines.Clear();
-                if (b.enabled) Call(b, "OnDisable", new object[0], false);
+                if (b.enabled) Call(b, "OnDisable", new object[0]);
             }
         }
 
@@ -312,8 +311,15 @@ namespace UnityEngine
             return found;
         }
 
+        /// <summary>As in Unity, a script's exception is logged and the frame goes on.</summary>
+        internal static void Report(Exception e)
+        {
+            Exceptions.Add(e);
+            Debug.LogException(e);
+        }
+
         /// <summary>Calls a message by reflection; a method that returns an enumerator is started as a coroutine.</summary>
-        internal static bool Call(Component c, string name, object[] args, bool startCoroutines)
+        internal static bool Call(Component c, string name, object[] args)
         {
             MethodInfo m = FindMethod(c.GetType(), name, args.Length);
             if (m == null) return false;
@@ -322,9 +328,7 @@ namespace UnityEngine
             try { result = m.Invoke(c, args); }
             catch (TargetInvocationException e)
             {
-                // As in Unity, a script's exception is logged and the frame goes on.
-                Exceptions.Add(e.InnerException);
-                Debug.LogException(e.InnerException);
+                Report(e.InnerException);
                 return true;
             }
             var routine = result as IEnumerator;

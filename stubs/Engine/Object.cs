@@ -71,18 +71,10 @@ namespace UnityEngine
         public int layer;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
+        public GameObject(string name) : this(name, new Transform()) { }
+        public GameObject(string name, params Type[] components) : this(name, new Transform())
         {
             foreach (Type t in components) AddComponent(t);
-        }
-        GameObject(string name, bool register)
-        {
-            this.name = name;
-            s_All.Add(this);
-            m_Transform = new Transform();
-            m_Transform.m_GameObject = this;
-            m_Components.Add(m_Transform);
         }
         internal GameObject(string name, Transform transform)
         {
@@ -178,7 +170,7 @@ namespace UnityEngine
             foreach (Component c in m_Components.ToArray())
             {
                 if (c.m_Destroyed || !(c is MonoBehaviour)) continue;
-                if (EngineLoop.Call(c, methodName, hasArg ? new[] { value } : new object[0], true)) received = true;
+                if (EngineLoop.Call(c, methodName, hasArg ? new[] { value } : new object[0])) received = true;
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
@@ -189,7 +181,7 @@ namespace UnityEngine
             if (name.Contains("/"))
             {
                 string[] parts = name.Trim('/').Split('/');
-                foreach (GameObject root in Find(parts[0]) == null ? new GameObject[0] : s_All.Where(g => g.name == parts[0] && g.activeInHierarchy).ToArray())
+                foreach (GameObject root in s_All.Where(g => g.name == parts[0] && g.activeInHierarchy).ToArray())
                 {
                     Transform t = root.transform;
                     for (int i = 1; i < parts.Length && t != null; i++) t = t.Find(parts[i]);
@@ -210,7 +202,7 @@ namespace UnityEngine
             bool wasActive = activeInHierarchy;
             if (wasActive) EngineLoop.Disable(this);
             foreach (Component c in m_Components.ToArray())
-                if (c is MonoBehaviour && ((MonoBehaviour)c).m_Awoken) EngineLoop.Call(c, "OnDestroy", new object[0], false);
+                if (c is MonoBehaviour && ((MonoBehaviour)c).m_Awoken) EngineLoop.Call(c, "OnDestroy", new object[0]);
             m_Transform.SetParentRaw(null);
             foreach (Component c in m_Components) c.m_Destroyed = true;
             m_Destroyed = true;
@@ -244,8 +236,8 @@ namespace UnityEngine
             if (m_Destroyed) return;
             if (this is Transform) { m_GameObject.DestroyNow(); return; }
             var b = this as Behaviour;
-            if (b != null && b.enabled && m_GameObject.activeInHierarchy) EngineLoop.Call(this, "OnDisable", new object[0], false);
-            if (this is MonoBehaviour && ((MonoBehaviour)this).m_Awoken) EngineLoop.Call(this, "OnDestroy", new object[0], false);
+            if (b != null && b.enabled && m_GameObject.activeInHierarchy) EngineLoop.Call(this, "OnDisable", new object[0]);
+            if (this is MonoBehaviour && ((MonoBehaviour)this).m_Awoken) EngineLoop.Call(this, "OnDestroy", new object[0]);
             m_GameObject.m_Components.Remove(this);
             m_Destroyed = true;
         }
