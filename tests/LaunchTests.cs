@@ -13,6 +13,7 @@ public class LaunchTests
         Assert.Equal(500, GameManager.Instance.GoldCount);
         Assert.Equal(1, PlayerPrefs.GetInt("StartTimes"));
         Assert.True(PlayerPrefs.HasKey("cookies") && PlayerPrefs.HasKey("FirstLoginDate") && PlayerPrefs.HasKey("skinList0"));
+        Assert.NotEqual(Color.black, Camera.main.backgroundColor);
         first.Run("wait 2");
         Assert.False(TSUIController.Instance.giftBoxPanel.activeSelf);
         first.NoExceptions();

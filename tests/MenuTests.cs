@@ -55,6 +55,10 @@ public class MenuTests
         Assert.True(TSUIController.Instance.shopPanel.activeSelf);
         g.Run("tap shopPanel/CloseBtn");
         Assert.False(TSUIController.Instance.shopPanel.activeSelf);
+        // In a level, the arrow shown takes the theme's slot-3 colour.
+        g.Run("tap btn_1Btn", "wait 3", "anim Launcher showMsg", "drag 0 0 -200 0 SlideBlock");
+        Assert.True(GameManager.Instance.arrow.activeSelf);
+        Assert.Equal(GameDataController.Instance.themeColors[1][3], GameManager.Instance.arrow.GetComponent<Image>().color);
         g.NoExceptions();
 
         // A returning player claims the gift: the button counts down the 4 hours.

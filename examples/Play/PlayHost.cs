@@ -392,6 +392,7 @@ public class PlayHost
             GameObject bg = GameObject.FindGameObjectWithTag("Theme_Bg");
             lines.Add("theme " + GameManager.THEME_TYPE + (bg != null && bg.GetComponent<Image>() != null ? ", background " + Hex(bg.GetComponent<Image>().color) : "") +
                 ", language " + MonoSingleton<LocalizationService>.Instance.Localization);
+            if (Camera.main != null) lines.Add("camera background " + Hex(Camera.main.backgroundColor));
             if (Time.timeScale != 1) lines.Add("time scale " + Time.timeScale.ToString(Inv));
             LevelLines(lines, gm);
         }
@@ -446,7 +447,7 @@ public class PlayHost
         {
             lines.Add("launcher at " + Pos(bc.transform.position) + ", angle " + Angle(bc.transform.eulerAngles.z) +
                 " (range " + bc.fArrowRotateRangeMin.ToString(Inv) + ".." + bc.fArrowRotateRangeMax.ToString(Inv) + ")" +
-                (gm.arrow != null && gm.arrow.activeInHierarchy ? ", arrow shown" : "") +
+                (gm.arrow != null && gm.arrow.activeInHierarchy ? ", arrow shown " + Hex(gm.arrow.GetComponent<Image>().color) : "") +
                 (gm.isCanShowArrow ? "" : ", entry animation not ended (anim Launcher showMsg)") +
                 (bc.canDragAndRelease ? "" : ", shot fired"));
         }
@@ -454,7 +455,7 @@ public class PlayHost
         {
             lines.Add("aim window " + Angle(info.obj_SightareaMin.transform.eulerAngles.z) + ".." + Angle(info.obj_SightareaMax.transform.eulerAngles.z));
         }
-        if (gm.dottedLine != null && gm.dottedLine.activeInHierarchy) lines.Add("aim line shown at " + Angle(gm.dottedLine.transform.eulerAngles.z));
+        if (gm.dottedLine != null && gm.dottedLine.activeInHierarchy) lines.Add("aim line shown at " + Angle(gm.dottedLine.transform.eulerAngles.z) + ", " + Hex(gm.dottedLine.GetComponent<Image>().color));
         if (info.obj_Coins != null)
         {
             for (int i = 0; i < info.obj_Coins.Length; i++)
@@ -550,6 +551,7 @@ public class PlayHost
 
     static string Hex(Color c)
     {
-        return "#" + ((int)Math.Round(c.r * 255)).ToString("X2") + ((int)Math.Round(c.g * 255)).ToString("X2") + ((int)Math.Round(c.b * 255)).ToString("X2");
+        return "#" + ((int)Math.Round(c.r * 255)).ToString("X2") + ((int)Math.Round(c.g * 255)).ToString("X2") + ((int)Math.Round(c.b * 255)).ToString("X2") +
+            (c.a != 1 ? " alpha " + c.a.ToString("0.0#", Inv) : "");
     }
 }

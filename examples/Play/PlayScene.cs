@@ -72,6 +72,8 @@ public static class PlayScene
         Go(managers, "EventSystem").AddComponent<EventSystem>();
         GameObject cam = Tag(Go(managers, "Main Camera"), "MainCamera");
         cam.AddComponent<Camera>();
+        cam.AddComponent<RandomCameraColor>();
+        cam.AddComponent<kick>();
 
         // The canvas: screen coordinates run 0..1080 x 0..1920, its centre at (540, 960).
         GameObject canvasGo = Go(root, "Canvas", 540, 960);
@@ -508,8 +510,13 @@ public static class PlayScene
 
         gm.arrow = Tag(Img(panel, "arrow").gameObject, "Theme_Main");
         gm.pathInArrow = new[] { Img(gm.arrow, "path0", 0, 40).gameObject, Img(gm.arrow, "path1", 0, 80).gameObject, Img(gm.arrow, "path2", 0, 120).gameObject };
+        // The arrow takes the theme's slot-3 colour each time it shows; the dotted line, its fainter copy, at 40%.
+        ArrowColor arrowColor = gm.arrow.AddComponent<ArrowColor>();
+        arrowColor.isNormal = true;
+        arrowColor.ImageColor = gm.arrow.GetComponentsInChildren<Image>(true);
         gm.arrow.SetActive(false);
         gm.dottedLine = Img(panel, "dottedLine").gameObject;
+        gm.dottedLine.AddComponent<ArrowColor>().ImageColor = new[] { gm.dottedLine.GetComponent<Image>() };
         gm.dottedLine.SetActive(false);
         gm.laserSys2D = Go(panel, "laserSys2D");
 
