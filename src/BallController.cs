@@ -71,9 +71,9 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             }
             for (int i = 0; i < PathInArrow.Length; i++)
             {
-                // The new scale builds on the current scale: 0.5 + current × value. With a current
-                // scale of 1 and value 0.3 the result is 0.8, and calling again feeds 0.8 back in.
-                PathInArrow[i].transform.localScale = Vector3.one * 0.5f + PathInArrow[i].transform.localScale * value;
+                // The scale is 0.5 + value, whatever it was before: value 0.3 gives 0.8 on every
+                // call.
+                PathInArrow[i].transform.localScale = Vector3.one * 0.5f + Vector3.one * value;
             }
         }
     }

@@ -19,7 +19,8 @@ public class BlockReflectFading : MonoBehaviour
 
     void OnEnable()
     {
-        fadeEnable = true;
+        // A switch still pending from before the disable resumes the fading when it fires.
+        fadeEnable = !IsInvoking("ChangeTurnSwitch");
     }
     void OnDisable()
     {

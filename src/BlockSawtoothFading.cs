@@ -20,7 +20,8 @@ public class BlockSawtoothFading : MonoBehaviour
 
     void OnEnable()
     {
-        fadeEnable = true;
+        // A switch still pending from before the disable resumes the fading when it fires.
+        fadeEnable = !IsInvoking("ChangeTurnSwitch");
     }
 
     void OnDisable()

@@ -177,10 +177,11 @@ public class GameManager : MonoBehaviour
             if (lastDate.DayOfYear < DateTime.Now.DayOfYear || lastDate.Year < DateTime.Now.Year)
             {
                 // On a new day, every level's lose counter and the win counter go back to 1. These
-                // counters drive the ad frequency in CheckForWin.
+                // counters drive the ad frequency in CheckForWin. The lose dates are set to
+                // yesterday, so the day's first loss on a level counts as the first.
                 for (int i = 0; i < designLevel[0]; i++)
                 {
-                    PlayerPrefs.SetString("LastLoseDate" + i, strDate);
+                    PlayerPrefs.SetString("LastLoseDate" + i, string.Format("{0:yyyyMMdd}", DateTime.Now.AddDays(-1)));
                     PlayerPrefs.SetInt("TodayLoseCount" + i, 1);
                 }
                 PlayerPrefs.SetString("LastWinDate", strDate);
@@ -201,15 +202,15 @@ public class GameManager : MonoBehaviour
             string strDate = string.Format("{0:yyyyMMdd}", DateTime.Now);
             PlayerPrefs.SetString("FirstLoginDate", strDate);
             PlayerPrefs.SetString("LastLoginDate", strDate);
-            // The last win date is set to yesterday so that the first win on install day takes the
-            // new-day branch.
+            // The last win and lose dates are set to yesterday so that the first win or loss on
+            // install day takes the new-day branch.
             PlayerPrefs.SetString("LastWinDate", string.Format("{0:yyyyMMdd}", DateTime.Now.AddDays(-1)));
             PlayerPrefs.SetString("LastShareDate", string.Format("{0:yyyyMMdd}", DateTime.Now.AddDays(-1)));
 
             PlayerPrefs.SetInt("TodayWinCount", 1);
             for (int i = 0; i < designLevel[0]; i++)
             {
-                PlayerPrefs.SetString("LastLoseDate" + i, strDate);
+                PlayerPrefs.SetString("LastLoseDate" + i, string.Format("{0:yyyyMMdd}", DateTime.Now.AddDays(-1)));
                 PlayerPrefs.SetInt("TodayLoseCount" + i, 1);
             }
 
@@ -420,11 +421,13 @@ public class GameManager : MonoBehaviour
         {
             Debug.Log("xzz waitForRating 通过rate回到游戏界面");
             waitForRating = false;
+            showWakeupAds = false;
         }
         else if (waitForShare)
         {
             Debug.Log("xzz waitForShare share");
             waitForShare = false;
+            showWakeupAds = false;
             // Coming back from a share is treated as success, because no result is received here.
             OnNativeShareSuccess("Success");
         }
@@ -479,11 +482,13 @@ public class GameManager : MonoBehaviour
         {
             Debug.Log("xzz waitForRating 通过rate回到游戏界面");
             waitForRating = false;
+            showWakeupAds = false;
         }
         else if (waitForShare)
         {
             Debug.Log("xzz waitForShare share");
             waitForShare = false;
+            showWakeupAds = false;
             OnNativeShareSuccess("Success");
         }
         else if (waitForAds)
@@ -570,12 +575,11 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            // When the stored array is shorter than the chapter count, the array is sized to the
-            // stored data, not to the chapter count. With 3 chapters and 2 stored values,
-            // s_aBestScore keeps length 2.
+            // The array always has one entry per chapter. With 3 chapters and 2 stored values,
+            // the third chapter gets -1.
             if (jBest.Count() < chapters)              //added_more_chapters new data chapters is 3 ,jBest.count is 2
             {
-                s_aBestScore = new int[jBest.Count()];
+                s_aBestScore = new int[chapters];
             }
             else
             {
@@ -615,11 +619,11 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            // This uses the same sizing rule as best score: a shorter stored array keeps its
-            // shorter length.
+            // This uses the same sizing rule as best score: chapters missing from the stored
+            // array start at 0.
             if (jLast.Count() < chapters)              //added_more_chapters
             {
-                s_aLastLevel = new int[jLast.Count()];
+                s_aLastLevel = new int[chapters];
             }
             else
             {

@@ -76,7 +76,7 @@ public class GiftBoxPanelController : MonoBehaviour {
 		if (GameManager.isFirstLogin) {
 			GetCoin = 200;
 		} else {
-			GetCoin = CoinCounts [UnityEngine.Random.Range (0, CoinCounts.Length - 1)]; 
+			GetCoin = CoinCounts [UnityEngine.Random.Range (0, CoinCounts.Length)]; 
 		}
 
 		CountText.text = GetCoin.ToString (); 

@@ -88,11 +88,11 @@ public class SwitchProperty : MonoBehaviour
     }
 
     /// <summary>
-    /// Assumes a BoxCollider2D is present. A circle or polygon switch would throw here.
+    /// Turns the switch's collider back on, whether box, circle or polygon.
     /// </summary>
     private void ChangeAlphaMaxEnd()
     {
-        gameObject.GetComponent<BoxCollider2D>().enabled = true;
+        gameObject.GetComponent<Collider2D>().enabled = true;
     }
 
     public void ChangeAlphaMin()
@@ -109,6 +109,6 @@ public class SwitchProperty : MonoBehaviour
 
     private void ChangeAlphaMinEnd()
     {
-        gameObject.GetComponent<BoxCollider2D>().enabled = false;
+        gameObject.GetComponent<Collider2D>().enabled = false;
     }
 }

@@ -160,13 +160,15 @@ public class TSConfirmPanel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Listeners accumulate on every call and are never removed, so after repeated use one click
-	/// invokes ConfirmButtonClick once per earlier call; the last added index wins in iBtnIndex.
+	/// The previous showing's listeners are removed, so one click invokes ConfirmButtonClick once,
+	/// with this showing's index.
 	/// </summary>
 	private void UpdatePanelUI( string txtKey, int yesBtnIndex, int noBtnIndex )
 	{
 		txt_Content.text = MonoSingleton<LocalizationService> .Instance.GetTextByKey (txtKey);
 		
+		yesBtn.onClick.RemoveAllListeners();
+		noBtn.onClick.RemoveAllListeners();
 		yesBtn.onClick.AddListener (() => ConfirmButtonClick (yesBtnIndex));
 		noBtn.onClick.AddListener(() => ConfirmButtonClick(noBtnIndex));
 	}

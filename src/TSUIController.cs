@@ -364,7 +364,7 @@ public class TSUIController : MonoBehaviour {
     }
 
     public void HideGame () {
-        gamePanel.SetActive (true);
+        gamePanel.SetActive (false);
     }
 
     //------
@@ -786,9 +786,9 @@ public class TSUIController : MonoBehaviour {
                 }
                 button.onClick.AddListener (delegate {
                     // The level number is read back from the button label, so the label must stay
-                    // a plain number; a label of "3" passes 3. The button variable is declared
-                    // inside the loop, so each listener captures its own button.
-                    ShowGame (iChapter, int.Parse (button.GetComponentInChildren<Text> ().text));
+                    // a plain number; a label of "3" opens level index 2. The button variable is
+                    // declared inside the loop, so each listener captures its own button.
+                    ShowGame (iChapter, int.Parse (button.GetComponentInChildren<Text> ().text) - 1);
                 });
             }
         }

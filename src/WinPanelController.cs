@@ -250,6 +250,7 @@ public class WinPanelController : MonoBehaviour
         // Records when the tips were hidden.
         isDown =true;
         lastIsDownTime = Time.time;
+        m_tipsView.SetActive(false);
     }
     public void ShowView()
     {
@@ -566,7 +567,7 @@ public class WinPanelController : MonoBehaviour
         m_Riband.MoveOut(GUIAnimSystem.eGUIMove.Self);
         for (int i = 0; i < img_Stars.Length; i++)
         {
-            if (img_Stars[i].enabled)
+            if (img_Stars[i].gameObject.activeSelf)
             {
                 img_Stars[i].GetComponent<GUIAnim>().MoveOut(GUIAnimSystem.eGUIMove.Self);
             }

@@ -15,16 +15,17 @@ public class kick : MonoBehaviour
         {
             if (EventSystem.current.IsPointerOverGameObject())
             {
-                Debug.Log("当前点击在UI上" + EventSystem.current.currentSelectedGameObject.name);
+                GameObject selected = EventSystem.current.currentSelectedGameObject;
+                Debug.Log("当前点击在UI上" + (selected != null ? selected.name : string.Empty));
             }
             else
             {
                 //from mouse to camera  
                 CustomRay = Camera.main.ScreenPointToRay(Input.mousePosition);
-                Debug.DrawLine(CustomRay.origin, ObjHit.point, Color.red, 2);
                 //Physics -line simulation - through current position, end is a distance away
                 if (Physics.Raycast(CustomRay, out ObjHit, 100))
                 {
+                    Debug.DrawLine(CustomRay.origin, ObjHit.point, Color.red, 2);
                     if (ObjHit.collider.gameObject != null)
                     {
                         Debug.Log("Click Object:" + ObjHit.collider.gameObject);

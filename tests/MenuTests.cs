@@ -110,6 +110,14 @@ public class MenuTests
         g.Run("tap PauseBtn", "tap LevelsBtn", "wait 2", "tap btn_BackBtn", "wait 1");
         Assert.True(TSUIController.Instance.mainPanel.activeSelf);
         Assert.False(TSUIController.Instance.levelSelectPanel.activeSelf);
+        // The grid's button labelled 1 opens the first level, with its guide; HideGame hides it again.
+        TSUIController.Instance.ShowLevelSelect(0);
+        TSUIController.Instance.ReFreshUI(0);
+        TSUIController.Instance.grid.transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
+        Assert.NotNull(Launch.Find("levelParent/Level1(Clone)"));
+        Assert.True(TSUIController.Instance.guidePanel.activeSelf);
+        TSUIController.Instance.HideGame();
+        Assert.False(TSUIController.Instance.gamePanel.activeSelf);
         g.NoExceptions();
     }
 

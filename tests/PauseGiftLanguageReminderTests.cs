@@ -70,6 +70,12 @@ public class PauseGiftLanguageReminderTests
         box = GiftBoxPanelController.Instance;
         int amount = int.Parse(box.CountText.text);
         Assert.Contains(amount, box.CoinCounts);
+        int seed = 0;
+        while (new System.Random(seed).Next(0, box.CoinCounts.Length) != box.CoinCounts.Length - 1) seed++;
+        UnityEngine.Random.InitState(seed);
+        box.showObject();
+        amount = int.Parse(box.CountText.text);
+        Assert.Equal(box.CoinCounts.Last(), amount);
         g.Run("tap btnGetDouble");
         Assert.Contains("incentivized", Heyzap.HeyzapAds.Shown);
         Assert.Equal(700 + 2 * amount, GameManager.Instance.GoldCount);

@@ -60,10 +60,29 @@ public class PlayJobsTests
         Assert.Equal(0, LevelInfoController.instance.GetLevelCoinStatus());
         Assert.False(GameObject.Find("Switch").GetComponent<Collider2D>().enabled);
         Assert.False(GameObject.Find("NormalArea").GetComponent<Collider2D>().enabled);
+        // A round switch fades its collider off and on again.
+        SwitchProperty round = GameObject.Find("Switch").GetComponent<SwitchProperty>();
+        UnityEngine.Object.DestroyImmediate(round.GetComponent<BoxCollider2D>());
+        CircleCollider2D circle = round.gameObject.AddComponent<CircleCollider2D>();
+        round.ChangeAlphaMin();
+        g.Run("wait 1");
+        Assert.False(circle.enabled);
+        round.ChangeAlphaMax();
+        g.Run("wait 1");
+        Assert.True(circle.enabled);
         g.Run("touch EndPoint", "wait 1");
         Assert.True(TSUIController.Instance.winPanel.activeSelf);
         g.NoExceptions();
 
+        // Level 3's fading saws, then level 4's fading reflector: turned off and on during the pause at the
+        // faintest, they wait for the pending switch.
+        g = At(3);
+        BlockSawtoothFading sawFader = GameObject.Find("SawBlock").GetComponent<BlockSawtoothFading>();
+        float sawAlpha = sawFader.obj_BlockReflect.GetComponent<UnityEngine.UI.Image>().color.a;
+        sawFader.enabled = false;
+        sawFader.enabled = true;
+        g.Run("wait 0.3");
+        Assert.Equal(sawAlpha, sawFader.obj_BlockReflect.GetComponent<UnityEngine.UI.Image>().color.a);
         // Level 4: the moving block and the fading reflector run on their own.
         g = At(4);
         Transform mover = GameObject.Find("MovingBlock").transform;
@@ -71,7 +90,11 @@ public class PlayJobsTests
         Vector3 at = mover.position;
         float alpha = reflector.color.a;
         Assert.False(reflector.GetComponent<Collider2D>().enabled);
-        g.Run("wait 2.5");
+        reflector.GetComponent<BlockReflectFading>().enabled = false;
+        reflector.GetComponent<BlockReflectFading>().enabled = true;
+        g.Run("wait 0.3");
+        Assert.Equal(alpha, reflector.color.a);
+        g.Run("wait 2.2");
         Assert.NotEqual(at, mover.position);
         Assert.True(reflector.color.a > alpha && reflector.GetComponent<Collider2D>().enabled);
         // Level 5: its saws show only after the switch; a saw then loses.
@@ -208,6 +231,13 @@ public class PlayJobsTests
         Assert.Equal(2, level.GetLevelCoinStatus());
         g = At(2, null, false);
         Assert.Equal(-1, LevelInfoController.instance.GetLevelCoinStatus());
+
+        // A save from before a second chapter was added: a win there unlocks its next level.
+        Gm.designLevel = new[] { 5, 5 };
+        Gm.RefreshPrefData();
+        Gm.currentChapter = 1;
+        Gm.UpdateScores();
+        Assert.Equal("[2,3]", Save("lights_last_level"));
     }
 
     static void Odds(string key, double value)
