@@ -78,7 +78,7 @@ public class ADSController : MonoBehaviour
 			{
 				// Ad failed to show. Displayed instead of the ad when show was called without a cached ad being available. 
 			}
-			if (adState.Equals("available"))
+			if (adState.Equals("show"))
 			{
 				//Send Log
 				TSAppEventTrackerController.Instance.LogEvent(logName);

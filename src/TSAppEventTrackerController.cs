@@ -179,8 +179,8 @@ public class TSAppEventTrackerController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The dependency check completes asynchronously, so the fetch and messaging setup below start
-	/// before InitializeFirebase has run and before defaults are applied.
+	/// The dependency check completes asynchronously; the fetch and messaging setup start only
+	/// once it finds Firebase available, after InitializeFirebase has applied the defaults.
 	/// </summary>
 	private void InitFirebase()
 	{
@@ -191,18 +191,18 @@ public class TSAppEventTrackerController : MonoBehaviour
 			
 			if (dependencyStatus == Firebase.DependencyStatus.Available) {
 				InitializeFirebase();
+				//Setup Remote Config
+				System.Threading.Tasks.Task fetchTask =
+					Firebase.RemoteConfig.FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero);
+				fetchTask.ContinueWith(FetchComplete);
+				//Setup Firebase Messaging
+				InitFirebaseMessaging ();
 			} else {
 				Debug.LogError(
 					"Could not resolve all Firebase dependencies: " + dependencyStatus);
 			}
 		});
-		//Setup Remote Config
 		Firebase.FirebaseApp.LogLevel = Firebase.LogLevel.Error;
-		System.Threading.Tasks.Task fetchTask =
-			Firebase.RemoteConfig.FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero);
-		fetchTask.ContinueWith(FetchComplete);
-		//Setup Firebase Messaging
-		InitFirebaseMessaging ();
 	}
 
 	/// <summary>
@@ -292,13 +292,15 @@ public class TSAppEventTrackerController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Adds handlers on each call without removing earlier ones, so a second call makes every
-	/// message and token be logged twice.
+	/// Removes the handlers before adding them, so a second call still logs every message and
+	/// token once.
 	/// </summary>
 	public void InitFirebaseMessaging()
 	{
 		Debug.Log ("xzz == InitFirebaseMessaging");
+		Firebase.Messaging.FirebaseMessaging.TokenReceived -= OnTokenReceived;
 		Firebase.Messaging.FirebaseMessaging.TokenReceived += OnTokenReceived;
+        Firebase.Messaging.FirebaseMessaging.MessageReceived -= OnMessageReceived;
         Firebase.Messaging.FirebaseMessaging.MessageReceived += OnMessageReceived;
 
 	}
@@ -388,9 +390,8 @@ public class TSAppEventTrackerController : MonoBehaviour
 
 				Dictionary<string,string> aAppsFlyerParms = new Dictionary<string, string>();
 				aAppsFlyerParms.Add("af_currency", "USD");
-				// double.ToString uses the current culture, so a device locale with a comma
-				// decimal separator yields e.g. "0,99" instead of "0.99".
-				aAppsFlyerParms.Add("af_revenue", price.ToString());
+				// Written in the invariant culture, so a comma-decimal locale still sends "0.99".
+				aAppsFlyerParms.Add("af_revenue", price.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				aAppsFlyerParms.Add("af_quantity", "1");
 
 				AppsFlyer.trackRichEvent( "af_purchase", aAppsFlyerParms );
@@ -527,7 +528,7 @@ public class TSAppEventTrackerController : MonoBehaviour
             else if (stage == LOG_LEVEL_LOSE)
             {
                 Firebase.Analytics.Parameter[] parameters = {
-                               new Firebase.Analytics.Parameter(levelId, -2L)
+                               new Firebase.Analytics.Parameter(Firebase.Analytics.FirebaseAnalytics.ParameterSuccess, -2L)
                            };
                 Firebase.Analytics.FirebaseAnalytics.LogEvent("z_Level_" + levelId + "_failed", parameters);
             }

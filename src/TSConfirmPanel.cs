@@ -298,8 +298,7 @@ public class TSConfirmPanel : MonoBehaviour {
                     {
                         SettingPanelController.Instance.updateButtonType();
                     }
-                    // Registers the message handlers again, adding a further pair on every such
-                    // confirm.
+                    // Registers the message handlers; a pair already there is replaced, not added to.
                     TSAppEventTrackerController.Instance.InitFirebaseMessaging();
                 }
                 break;

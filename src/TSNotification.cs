@@ -15,8 +15,8 @@ public class TSNotification : MonoBehaviour
 		iUseNoti = PlayerPrefs.GetInt ("UseNoti", 0);
 		if (iUseNoti == 1) {
 
-			// The handlers and Initialize run before scheduling. Every call adds the click and
-			// receive handlers again, so repeated resets fire each click handler more than once.
+			// The handlers and Initialize run before scheduling. The click and receive handlers
+			// are added once, however often the reminders are reset.
 			InitNoti ();
 			CreateLocalNotificationById (DAILY_GIFT); //Daily Gift
 			CreateLocalNotificationById (DAILY_CALL);
@@ -39,6 +39,7 @@ public class TSNotification : MonoBehaviour
 	}
 
 	private int iUseNoti = 0;
+	private bool bHandlersAdded = false;
 
 	public bool NotiAllowed()
 	{
@@ -58,39 +59,44 @@ public class TSNotification : MonoBehaviour
 	public void InitNoti()
 	{
 		Manager notificationManager = Manager.Instance;
-		notificationManager.OnNotificationClicked += (notification) => {
-			Debug.Log(notification.text + " clicked");
-			// The event_type strings must match the values written into userData when scheduling.
-			// Unknown values are only logged.
-			if(notification.userData != null && notification.userData.ContainsKey("event_type"))
-			{
-				string eventName = notification.userData["event_type"];
-				switch(eventName)
+		// The handlers are added on the first call only; later calls initialise the manager again.
+		if (!bHandlersAdded)
+		{
+			bHandlersAdded = true;
+			notificationManager.OnNotificationClicked += (notification) => {
+				Debug.Log(notification.text + " clicked");
+				// The event_type strings must match the values written into userData when scheduling.
+				// Unknown values are only logged.
+				if(notification.userData != null && notification.userData.ContainsKey("event_type"))
 				{
-					case "DAILY_GIFT":
-						DailyGiftNotiClick();
-						break;
-					case "TIMELIMIT_GIFT":
-						TimeLimitGiftNotiClick();
-						break;
-					case "DAILY_CALL":
-						DailyCallNotiClick();
-						break;
-					case "BACK_PLAY":
-						BackPlayNotiClick();
-						break;
-					default:
-						Debug.LogWarning("Unexpected event_type: " + eventName);
-						break;
+					string eventName = notification.userData["event_type"];
+					switch(eventName)
+					{
+						case "DAILY_GIFT":
+							DailyGiftNotiClick();
+							break;
+						case "TIMELIMIT_GIFT":
+							TimeLimitGiftNotiClick();
+							break;
+						case "DAILY_CALL":
+							DailyCallNotiClick();
+							break;
+						case "BACK_PLAY":
+							BackPlayNotiClick();
+							break;
+						default:
+							Debug.LogWarning("Unexpected event_type: " + eventName);
+							break;
+					}
 				}
-			}
-		};
-		notificationManager.OnNotificationsReceived += (receivedNotifications) => {
-			foreach(var receivedNotification in receivedNotifications)
-			{
-				Debug.Log(receivedNotification.text + " xzz received/triggered");
-			}
-		};
+			};
+			notificationManager.OnNotificationsReceived += (receivedNotifications) => {
+				foreach(var receivedNotification in receivedNotifications)
+				{
+					Debug.Log(receivedNotification.text + " xzz received/triggered");
+				}
+			};
+		}
 
 		notificationManager.Initialize(true, 0, false);
 	}

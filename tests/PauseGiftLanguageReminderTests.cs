@@ -2,6 +2,7 @@
 // cooldown, and the gift's once-a-day forced video.
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using UTNotifications;
@@ -117,6 +118,10 @@ public class PauseGiftLanguageReminderTests
         Assert.Equal(0, PlayerPrefs.GetInt("UseNoti"));
         Assert.Empty(Manager.Instance.Scheduled);
         Assert.True(SettingPanelController.Instance.NotiImage[1].gameObject.activeSelf);
+        // On again: a tap still reaches one click handler.
+        g.Run("tap NotiBtn", "tap yesBtn", "wait 1");
+        var clicked = (Delegate)typeof(Manager).GetField("OnNotificationClicked", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Manager.Instance);
+        Assert.Single(clicked.GetInvocationList());
         g.NoExceptions();
     }
 

@@ -95,6 +95,7 @@ public class StoreAdsPanelsTests
     {
         var g = Returning("[6]");
         g.Run("wait 2", "tap btn_StartBtn", "wait 3", "tap CloseBtn", "wait 61");
+        Assert.Contains("banner bottom", HeyzapAds.Shown);
         HZInterstitialAd.Fetch();
         Roll(50);                        // interstitial_pause_all 0.5: a roll of 50 misses
         g.Run("tap PauseBtn", "tap CloseBtn");
