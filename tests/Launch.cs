@@ -42,4 +42,12 @@ public class Launch
     public static GameObject Find(string name) { return GameObject.Find(name); }
 
     public void NoExceptions() { Assert.Empty(EngineLoop.Exceptions); }
+
+    /// <summary>Seeds the dice so the next roll of Random.Range(0, range) is the given one.</summary>
+    public static void Roll(int roll, int range = 100)
+    {
+        int seed = 0;
+        while (new System.Random(seed).Next(0, range) != roll) seed++;
+        UnityEngine.Random.InitState(seed);
+    }
 }

@@ -71,9 +71,7 @@ public class PauseGiftLanguageReminderTests
         box = GiftBoxPanelController.Instance;
         int amount = int.Parse(box.CountText.text);
         Assert.Contains(amount, box.CoinCounts);
-        int seed = 0;
-        while (new System.Random(seed).Next(0, box.CoinCounts.Length) != box.CoinCounts.Length - 1) seed++;
-        UnityEngine.Random.InitState(seed);
+        Launch.Roll(box.CoinCounts.Length - 1, box.CoinCounts.Length);
         box.showObject();
         amount = int.Parse(box.CountText.text);
         Assert.Equal(box.CoinCounts.Last(), amount);

@@ -19,14 +19,6 @@ public class StoreAdsPanelsTests
 
     static int Shown(string kind) { return HeyzapAds.Shown.Count(s => s == kind); }
 
-    // Seeds the dice so the next roll of Random.Range(0, 100) is the given one.
-    static void Roll(int roll)
-    {
-        int seed = 0;
-        while (new System.Random(seed).Next(0, 100) != roll) seed++;
-        UnityEngine.Random.InitState(seed);
-    }
-
     // A returning player with the given unlocked levels and the gift box on its cooldown (or ready).
     static Launch Returning(string lastLevel, bool giftReady = false, bool noAds = false)
     {
@@ -97,21 +89,21 @@ public class StoreAdsPanelsTests
         g.Run("wait 2", "tap btn_StartBtn", "wait 3", "tap CloseBtn", "wait 61");
         Assert.Contains("banner bottom", HeyzapAds.Shown);
         HZInterstitialAd.Fetch();
-        Roll(50);                        // interstitial_pause_all 0.5: a roll of 50 misses
+        Launch.Roll(50);                 // interstitial_pause_all 0.5: a roll of 50 misses
         g.Run("tap PauseBtn", "tap CloseBtn");
         Assert.Equal(0, Shown("interstitial"));
-        Roll(49);
+        Launch.Roll(49);
         g.Run("tap PauseBtn", "tap CloseBtn");
         Assert.Equal(1, Shown("interstitial"));
         HZInterstitialAd.Fetch();
-        Roll(49);                        // not 60 s since the last one
+        Launch.Roll(49);                 // not 60 s since the last one
         g.Run("tap PauseBtn", "tap CloseBtn", "wait 61", "away 10");
         Assert.Equal(1, Shown("interstitial"));
         g.Run("away 11");
         Assert.Equal(2, Shown("interstitial"));
         g.Run("wait 61");
         HZInterstitialAd.Fetch();
-        Roll(49);                        // interstitial_back_all 0.5
+        Launch.Roll(49);                 // interstitial_back_all 0.5
         TSUIController.Instance.ShowMain(false);
         Assert.Equal(3, Shown("interstitial"));
         g.NoExceptions();
@@ -124,9 +116,9 @@ public class StoreAdsPanelsTests
         {
             g.Run("wait 2", "tap btn_StartBtn", "wait 3", "tap CloseBtn", "wait 61");
             HZInterstitialAd.Fetch();
-            Roll(0);
+            Launch.Roll(0);
             g.Run("tap PauseBtn", "tap CloseBtn", "away 11");
-            Roll(0);
+            Launch.Roll(0);
             TSUIController.Instance.ShowMain(false);
             Assert.Equal(0, Shown("interstitial"));
             g.NoExceptions();
