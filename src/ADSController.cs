@@ -17,7 +17,7 @@ public class ADSController : MonoBehaviour
 	public const int TYPE_PAUSE = 7;
 	public const int TYPE_WIN_FORCE = 8;
 	public const int TYPE_WIN_STATIC = 9;
-	public const int TYPE_LOSE_1 = 9;
+	public const int TYPE_LOSE_1 = 16;
 	public const int TYPE_LOSE_2_3 = 10;
 	public const int TYPE_LOSE_MORE = 11;
 	public const int TYPE_REWARD_GUIDE = 12;

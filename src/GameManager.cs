@@ -1219,7 +1219,7 @@ public class GameManager : MonoBehaviour
                         TSAppEventTrackerController.Instance.LogEventStaticAds(TSAppEventTrackerController.LOG_STATICADS_ELIGIBLE, "interstitial_failure");
                         if (ADSController.Instance.isADSStaticReady())
                         {
-                            ADSController.Instance.ShowInterstitialAD(9, "interstitial_failure");
+                            ADSController.Instance.ShowInterstitialAD(ADSController.TYPE_LOSE_1, "interstitial_failure");
                             hasADS = true;
                         }
                     }
