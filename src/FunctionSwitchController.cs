@@ -8,8 +8,8 @@ public class FunctionSwitchController : MonoBehaviour {
 
     [Header("1 = on, 0 = off")]
     public int bUseAimAt;           // the aim line shows whenever the launcher is turned
-    public int bDisplayLaser;       // the launcher shows its laser on the next level
-    public int bAccurateOperation;  // the precise-aim slider on the next level
+    public int bDisplayLaser;       // read on a pause-menu restart: 1 turns the laser on (then cleared), 0 turns it off
+    public int bAccurateOperation;  // only logged, and cleared to 0, on a pause-menu restart
 
     public static FunctionSwitchController s_instance;
 

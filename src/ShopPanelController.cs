@@ -7,7 +7,9 @@ using UnityEngine.UI;
 public class ShopPanelController : MonoBehaviour {
 
     /// <summary>
-    /// The tab to show, set by whoever opens the shop.
+    /// The tab to show. Set by TSUIController.openShopView, WinPanelController.openShopView,
+    /// StartPanelController.OpenSkin (1) and ShowTab; WinPanelController.showShopPanel leaves it,
+    /// so the shop reopens on the last tab shown.
     /// </summary>
     public static int itemType;
 

@@ -1,4 +1,4 @@
-// Job 1: the first launch creates the save and shows the main menu; a later launch reads it back; a new day resets the
+// The first launch creates the save and shows the main menu; a later launch reads it back; a new day resets the
 // daily counters; a returning player with a ready gift sees the gift box.
 using UnityEngine;
 using Xunit;

@@ -1,5 +1,5 @@
-// Jobs 2 to 4: the main menu's buttons, play from the main menu, and the level select; then InitLevelPanel's
-// button states (the rule DESIGN section 7 names for them).
+// The main menu's buttons, play from the main menu, and the level select; then InitLevelPanel's
+// button states.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 10 to 13: pause, gift box, language, reminders; then the rules they rest on: the notification times, the gift
+// Pause, gift box, language, reminders; then the rules they rest on: the notification times, the gift
 // cooldown, and the gift's once-a-day forced video.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 14 to 19: purchases, ads, the confirm dialog, sound, the mode/guide/tip panels, remote config without Play Services.
+// Purchases, ads, the confirm dialog, sound, the mode/guide/tip panels, remote config without Play Services.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -33,7 +33,7 @@ public class StoreAdsPanelsTests
 
     static string Tip() { return TSUIController.Instance.tipPanel.GetComponent<TipPanelController>().txt_TipText.text; }
 
-    // ---------------------------------------------------------------- 14, purchases
+    // ---------------------------------------------------------------- purchases
 
     [Fact]
     public void BuyingAsksForSignInAndOnlyTheStoresCompletionGrants()
@@ -80,7 +80,7 @@ public class StoreAdsPanelsTests
         g.NoExceptions();
     }
 
-    // ---------------------------------------------------------------- 15, ads
+    // ---------------------------------------------------------------- ads
 
     [Fact]
     public void PauseBackAndWakeUpInterstitialsFollowTheDefaultOddsAndReadiness()
@@ -142,7 +142,7 @@ public class StoreAdsPanelsTests
         g.NoExceptions();
     }
 
-    // ---------------------------------------------------------------- 16, confirm dialog
+    // ---------------------------------------------------------------- confirm dialog
 
     static string Content() { return TSConfirmPanel.Instance.txt_Content.text; }
 
@@ -213,7 +213,7 @@ public class StoreAdsPanelsTests
         g.NoExceptions();
     }
 
-    // ---------------------------------------------------------------- 17, sound
+    // ---------------------------------------------------------------- sound
 
     [Fact]
     public void LossAndWinPlayTheirSoundsAndDuckTheMusic()
@@ -264,7 +264,7 @@ public class StoreAdsPanelsTests
         g.NoExceptions();
     }
 
-    // ---------------------------------------------------------------- 18, mode, guide and tip panels
+    // ---------------------------------------------------------------- mode, guide and tip panels
 
     [Fact]
     public void GuideModeAndTipPanelsShowTheirContent()
@@ -314,7 +314,7 @@ public class StoreAdsPanelsTests
         g.NoExceptions();
     }
 
-    // ---------------------------------------------------------------- 19, remote config without Play Services
+    // ---------------------------------------------------------------- remote config without Play Services
 
     [Fact]
     public void WithoutPlayServicesNothingIsTracked()

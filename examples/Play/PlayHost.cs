@@ -36,54 +36,54 @@ public class PlayHost
     /// <summary>Runs one typed command and returns what it printed or changed.</summary>
     public string Execute(string line)
     {
-        string[] w = (line ?? "").Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-        if (w.Length == 0) return "";
+        string[] words = (line ?? "").Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return "";
         string said;
         try
         {
-            switch (w[0].ToLowerInvariant())
+            switch (words[0].ToLowerInvariant())
             {
                 case "tap":
-                    if (w.Length < 2) return Usage;
-                    said = Tap(w[1], w.Length > 2 ? w[2] : null, w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
+                    if (words.Length < 2) return Usage;
+                    said = Tap(words[1], words.Length > 2 ? words[2] : null, words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
                     Frame();
                     break;
                 case "drag":
-                    if (w.Length < 5 || w.Length > 6) return Usage;
-                    said = Drag(Num(w[1]), Num(w[2]), Num(w[3]), Num(w[4]), w.Length > 5 ? w[5] : null);
+                    if (words.Length < 5 || words.Length > 6) return Usage;
+                    said = Drag(Num(words[1]), Num(words[2]), Num(words[3]), Num(words[4]), words.Length > 5 ? words[5] : null);
                     break;
                 case "touch":
-                    if (w.Length != 2) return Usage;
-                    said = Touch(w[1]);
+                    if (words.Length != 2) return Usage;
+                    said = Touch(words[1]);
                     break;
                 case "anim":
-                    if (w.Length != 3) return Usage;
-                    said = AnimEvent(w[1], w[2]);
+                    if (words.Length != 3) return Usage;
+                    said = AnimEvent(words[1], words[2]);
                     break;
                 case "wait":
-                    if (w.Length != 2 || Num(w[1]) <= 0) return Usage;
-                    EngineLoop.Advance(Num(w[1]));
-                    said = "waited " + w[1] + " s";
+                    if (words.Length != 2 || Num(words[1]) <= 0) return Usage;
+                    EngineLoop.Advance(Num(words[1]));
+                    said = "waited " + words[1] + " s";
                     break;
                 case "away":
-                    if (w.Length != 2 || Num(w[1]) < 0) return Usage;
-                    EngineLoop.Away(Num(w[1]));
+                    if (words.Length != 2 || Num(words[1]) < 0) return Usage;
+                    EngineLoop.Away(Num(words[1]));
                     Frame();
-                    said = "the app was away for " + w[1] + " s";
+                    said = "the app was away for " + words[1] + " s";
                     break;
                 case "notify":
-                    if (w.Length != 2) return Usage;
-                    said = Notify(int.Parse(w[1], Inv));
+                    if (words.Length != 2) return Usage;
+                    said = Notify(int.Parse(words[1], Inv));
                     break;
                 case "show":
-                    if (w.Length != 1) return Usage;
+                    if (words.Length != 1) return Usage;
                     return Show();
                 case "quit":
                     return "bye";
                 case "help":
                     return Usage;
                 default:
-                    return "unknown command '" + w[0] + "'. " + Usage;
+                    return "unknown command '" + words[0] + "'. " + Usage;
             }
         }
         catch (FormatException)

@@ -379,8 +379,7 @@ public static class PlayScene
         c.btn_2Btn = Btn(c.obj_BtnGroup, "btn_2Btn", c.ShowLeaderBoard, -155, -30);
         c.btn_3Btn = Btn(c.obj_BtnGroup, "btn_3Btn", c.ChangeTheme, 155, -30);
         c.btn_4Btn = Btn(c.obj_BtnGroup, "btn_4Btn", null, 0, -30);
-        Button sound4 = c.btn_4Btn;
-        sound4.onClick.AddListener(() => c.SoundToggleClick(sound4.image));
+        c.btn_4Btn.onClick.AddListener(() => c.SoundToggleClick(c.btn_4Btn.image));
 
         c.tog_UseNotification = Img(panel, "tog_UseNotification").gameObject.AddComponent<Toggle>();
         // The settings group (opened by settingBtn) and the shop group (closed with it).
@@ -535,8 +534,7 @@ public static class PlayScene
         c.obj_GiftBox = Btn(panel, "obj_GiftBox", ui.ShowGiftBox, -440, 850).gameObject;
         c.img_ConverImg = Img(panel, "img_ConverImg");
         c.img_ConverImg.gameObject.SetActive(false);
-        GameObject rotate = Go(panel, "rigi_Rotate");
-        c.rigi_Rotate = rotate.AddComponent<Rigidbody2D>();
+        c.rigi_Rotate = Go(panel, "rigi_Rotate").AddComponent<Rigidbody2D>();
         c.rigi_Rotate.isKinematic = true;
         return panel;
     }

@@ -46,8 +46,7 @@ namespace UnityEngine
             }
             foreach (Transform child in src.transform.m_Children)
             {
-                GameObject cc = CopyTree(child.gameObject, map);
-                cc.transform.SetParentRaw(t);
+                CopyTree(child.gameObject, map).transform.SetParentRaw(t);
             }
             return go;
         }

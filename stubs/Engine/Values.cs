@@ -264,7 +264,7 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random s_rng = new System.Random();
-        /// <summary>Seeds the generator (host and tests).</summary>
+        /// <summary>Seeds the generator (tests).</summary>
         public static void InitState(int seed) { s_rng = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : s_rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)s_rng.NextDouble() * (max - min); }

@@ -26,7 +26,7 @@ namespace Heyzap
 		{
 		}
 
-		// Host hook: no ad fetched, no listener, nothing shown (a fresh network).
+		// Test hook: no ad fetched, no listener, nothing shown (a fresh network).
 		public static void ResetStandIn()
 		{
 			Shown.Clear();

@@ -55,7 +55,7 @@ namespace UTNotifications
 			}
 		}
 
-		// Host hook: forgets every notification, handler and setting (a fresh phone).
+		// Test hook: forgets every notification, handler and setting (a fresh phone).
 		public static void ResetStandIn()
 		{
 			s_instance = null;

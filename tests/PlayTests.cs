@@ -1,4 +1,4 @@
-// Jobs 5 to 9: aim and shoot, the ball in play, win, lose, hints; then the rules they rest on (the launcher's clamp,
+// Aim and shoot, the ball in play, win, lose, hints; then the rules they rest on (the launcher's clamp,
 // GetLevelCoinStatus, the save merge in InitPrefData, CheckForWin's ad branches, gold and prop spending limits).
 using System;
 using System.Collections.Generic;
@@ -8,7 +8,7 @@ using Heyzap;
 using UnityEngine;
 using Xunit;
 
-public class PlayJobsTests
+public class PlayTests
 {
     static GameManager Gm { get { return GameManager.Instance; } }
     static BallController Launcher { get { return GameObject.FindGameObjectWithTag("BallController").GetComponent<BallController>(); } }
@@ -25,7 +25,7 @@ public class PlayJobsTests
     }
 
     [Fact]
-    public void Job5_DragAimsFiresMovesBlockAndSlides()
+    public void DragAimsFiresMovesBlockAndSlides()
     {
         var g = At(2);
         g.Run("drag 100 100 300 300 BlockArea", "drag 0 0 -200 0 SlideBlock");
@@ -47,7 +47,7 @@ public class PlayJobsTests
     }
 
     [Fact]
-    public void Job6_CoinsMagnetSwitchBlocksAndEndPoint()
+    public void CoinsMagnetSwitchBlocksAndEndPoint()
     {
         var g = At(2);
         g.Run("drag 540 360 600 200", "touch Magnet");
@@ -105,7 +105,7 @@ public class PlayJobsTests
     }
 
     [Fact]
-    public void Job7_WinSavesPaysAndMovesOn()
+    public void WinSavesPaysAndMovesOn()
     {
         var g = At(5);
         g.Run("drag 540 360 600 200", "touch Coin", "touch EndPoint", "wait 4");
@@ -128,7 +128,7 @@ public class PlayJobsTests
     }
 
     [Fact]
-    public void Job8_LoseCountsStreaksRestartsAndSkips()
+    public void LoseCountsStreaksRestartsAndSkips()
     {
         var g = At(3);
         LosePanelController lose = TSUIController.Instance.losePanel.GetComponent<LosePanelController>();
@@ -153,7 +153,7 @@ public class PlayJobsTests
     }
 
     [Fact]
-    public void Job9_HintNarrowsAimAndAimLineShows()
+    public void HintNarrowsAimAndAimLineShows()
     {
         var g = At(4);
         g.Run("tap btn_UseHint", "wait 1");
