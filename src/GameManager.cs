@@ -170,7 +170,7 @@ public class GameManager : MonoBehaviour
             isFirstLogin = false;
             // Dates are stored as yyyyMMdd strings. A missing value falls back to 1970-01-01,
             // which always counts as an earlier day.
-            DateTime lastDate = DateTime.ParseExact(PlayerPrefs.GetString("LastLoginDate", "19700101").ToString(), "yyyyMMdd", CultureInfo.CurrentCulture);
+            DateTime lastDate = DateTime.ParseExact(PlayerPrefs.GetString("LastLoginDate", "19700101"), "yyyyMMdd", CultureInfo.CurrentCulture);
             string strDate = string.Format("{0:yyyyMMdd}", DateTime.Now);
             // New-day test: a later day-of-year, or any later year. For example, 20231231 followed
             // by 20240101 passes through the year check.
@@ -222,7 +222,6 @@ public class GameManager : MonoBehaviour
         }
 
         HintCount = PlayerPrefs.GetInt("HintCount", 0);
-        bool canRate = (PlayerPrefs.GetInt("CanRate", 0) == 0 ? false : true);
         // A new player starts with 500 gold.
         GoldCount = PlayerPrefs.GetInt("GoldCount", 500);
         SubLineCount = PlayerPrefs.GetInt("SubLineCount", 0);
@@ -311,7 +310,7 @@ public class GameManager : MonoBehaviour
         // allowance goes back to 5.
         if (i_FreeCoinReset != string.Empty)
         {
-            DateTime lastDate = DateTime.ParseExact(PlayerPrefs.GetString("FreeCoinReset", "19700101").ToString(), "yyyyMMdd", CultureInfo.CurrentCulture);
+            DateTime lastDate = DateTime.ParseExact(PlayerPrefs.GetString("FreeCoinReset", "19700101"), "yyyyMMdd", CultureInfo.CurrentCulture);
             if (lastDate.DayOfYear < DateTime.Now.DayOfYear || lastDate.Year < DateTime.Now.Year)
             {
                 i_FreeCoinTime = 5;
@@ -410,7 +409,7 @@ public class GameManager : MonoBehaviour
             // minutes (300 s).
             if (fTimeSpend < 300.0f)
             {
-                TSNotification.Instance.CreateLocalNotificationById(4);
+                TSNotification.Instance.CreateLocalNotificationById(TSNotification.BACK_PLAY);
             }
             showWakeupAds = true;
             // Uses realtimeSinceStartup so that time spent in the background is measured even
@@ -453,13 +452,13 @@ public class GameManager : MonoBehaviour
                     TSAppEventTrackerController.Instance.LogEventStaticAds(TSAppEventTrackerController.LOG_STATICADS_ELIGIBLE, "interstitial_wakeup");
                     if (ADSController.Instance.isADSStaticReady())
                     {
-                        ADSController.Instance.ShowInterstitialAD(15, "interstitial_wakeup");
+                        ADSController.Instance.ShowInterstitialAD(ADSController.TYPE_WAKE_UP, "interstitial_wakeup");
                     }
                 }
             }
             // The reminder is cancelled whenever the app returns with a wake-up pending, whether
             // or not the 10 s passed.
-            TSNotification.Instance.CancelNotiById(4);
+            TSNotification.Instance.CancelNotiById(TSNotification.BACK_PLAY);
         }
     }
 
@@ -473,7 +472,7 @@ public class GameManager : MonoBehaviour
 
             if (fTimeSpend < 300.0f)
             {
-                TSNotification.Instance.CreateLocalNotificationById(4);
+                TSNotification.Instance.CreateLocalNotificationById(TSNotification.BACK_PLAY);
             }
             showWakeupAds = true;
             lastOnlineTime = Time.realtimeSinceStartup;
@@ -509,11 +508,11 @@ public class GameManager : MonoBehaviour
                     TSAppEventTrackerController.Instance.LogEventStaticAds(TSAppEventTrackerController.LOG_STATICADS_ELIGIBLE, "interstitial_wakeup");
                     if (ADSController.Instance.isADSStaticReady())
                     {
-                        ADSController.Instance.ShowInterstitialAD(15, "interstitial_wakeup");
+                        ADSController.Instance.ShowInterstitialAD(ADSController.TYPE_WAKE_UP, "interstitial_wakeup");
                     }
                 }
             }
-            TSNotification.Instance.CancelNotiById(4);
+            TSNotification.Instance.CancelNotiById(TSNotification.BACK_PLAY);
         }
     }
 
@@ -768,13 +767,13 @@ public class GameManager : MonoBehaviour
                     // A whole chapter missing from storage gets status 0, not -1, unlike the
                     // padded levels above.
                     int levels = designLevel[i];
-                    int[] jjStars = new int[levels];
+                    int[] statusRow = new int[levels];
 
                     for (int j = 0; j < levels; j++)
                     {
-                        jjStars[j] = 0;
+                        statusRow[j] = 0;
                     }
-                    s_aLevelStatus.Add(jjStars);
+                    s_aLevelStatus.Add(statusRow);
                 }
             }
         }
@@ -1005,7 +1004,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            // After the last level, the transition animation plays twice over before level select
+            // After the last level, it waits twice the transition animation time before level select
             // opens.
             yield return new WaitForSeconds(Transitioner.Instance._transitionBlockAnimationTime * 2);
             Instance.is_canTouch = true;
@@ -1050,7 +1049,7 @@ public class GameManager : MonoBehaviour
     {
         DestroyImmediate(GameObject.FindGameObjectWithTag("Level"));
 
-        GameObject go = Instantiate(Instance.levels1[iLevel]) as GameObject;
+        GameObject go = Instantiate(Instance.levels1[iLevel]);
         go.transform.parent = Instance.levelParent.transform;
 
         go.transform.localPosition = Vector3.zero;
@@ -1062,8 +1061,8 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void AddGameStartTimes()
     {
-        int TouTiao = PlayerPrefs.GetInt("StartTimes", 0);
-        if (TouTiao > 2)
+        int storedStartTimes = PlayerPrefs.GetInt("StartTimes", 0);
+        if (storedStartTimes > 2)
         {
             ++gameTimes;
         }
@@ -1086,23 +1085,23 @@ public class GameManager : MonoBehaviour
             if (!ADSController.Instance.IsNoAdsInAppPurchased())
             {
                 //首次登陆的玩家一次也不弹出；
-                DateTime lastDate = DateTime.ParseExact(PlayerPrefs.GetString("FirstLoginDate", "19700101").ToString(), "yyyyMMdd", CultureInfo.CurrentCulture);
-                if (lastDate.DayOfYear < DateTime.Now.DayOfYear || lastDate.Year < DateTime.Now.Year) //每日重置的检查
+                DateTime firstLoginDate = DateTime.ParseExact(PlayerPrefs.GetString("FirstLoginDate", "19700101"), "yyyyMMdd", CultureInfo.CurrentCulture);
+                if (firstLoginDate.DayOfYear < DateTime.Now.DayOfYear || firstLoginDate.Year < DateTime.Now.Year) //每日重置的检查
                 {
-                    double arf = TSAppEventTrackerController.Instance.GetDoubleRemoteConfigValueByKey("interstitial_success_all");
+                    double successAdRate = TSAppEventTrackerController.Instance.GetDoubleRemoteConfigValueByKey("interstitial_success_all");
 
                     bool showSuccessInterstitialAD = false;
                     // Random.Range with ints excludes the maximum, so iPercent runs from 0 to 99.
                     // A remote value of 0.3 gives a 30% chance.
                     int iPercent = UnityEngine.Random.Range(0, 100);
-                    if (iPercent < (int)(arf * 100))
+                    if (iPercent < (int)(successAdRate * 100))
                     {
                         showSuccessInterstitialAD = true;
                     }
                     if (showSuccessInterstitialAD)
                     {
                         int iWinCount = 1;
-                        DateTime lastWinDate = DateTime.ParseExact(PlayerPrefs.GetString("LastWinDate", "19700101").ToString(), "yyyyMMdd", CultureInfo.CurrentCulture);
+                        DateTime lastWinDate = DateTime.ParseExact(PlayerPrefs.GetString("LastWinDate", "19700101"), "yyyyMMdd", CultureInfo.CurrentCulture);
                         if (lastWinDate.DayOfYear < DateTime.Now.DayOfYear || lastWinDate.Year < DateTime.Now.Year) //每日重置的检查
                         {
                             iWinCount = 1;
@@ -1116,12 +1115,12 @@ public class GameManager : MonoBehaviour
                         // 3, the 1st, 4th and 7th eligible wins try a video and the others try an
                         // interstitial. A value of 1 never matches 1, so it gives interstitials
                         // only.
-                        long itrain = TSAppEventTrackerController.Instance.GetLongRemoteConfigValueByKey("rewarded_successforced_A");
-                        if (iWinCount % itrain == 1)
+                        long forcedVideoInterval = TSAppEventTrackerController.Instance.GetLongRemoteConfigValueByKey("rewarded_successforced_A");
+                        if (iWinCount % forcedVideoInterval == 1)
                         {
                             if (ADSController.Instance.isADSForceVideoReady())
                             {
-                                ADSController.Instance.ShowVideoAds(8, "rewarded_successforced");
+                                ADSController.Instance.ShowVideoAds(ADSController.TYPE_WIN_FORCE, "rewarded_successforced");
                                 hasADS = true;
                             }
                         }
@@ -1131,7 +1130,7 @@ public class GameManager : MonoBehaviour
                             TSAppEventTrackerController.Instance.LogEventStaticAds(TSAppEventTrackerController.LOG_STATICADS_ELIGIBLE, "interstitial_success");
                             if (ADSController.Instance.isADSStaticReady())
                             {
-                                ADSController.Instance.ShowInterstitialAD(9, "interstitial_success");
+                                ADSController.Instance.ShowInterstitialAD(ADSController.TYPE_WIN_STATIC, "interstitial_success");
                                 hasADS = true;
                             }
                         }
@@ -1144,11 +1143,11 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    double arf = TSAppEventTrackerController.Instance.GetDoubleRemoteConfigValueByKey("interstitial_success_all");
+                    double successAdRate = TSAppEventTrackerController.Instance.GetDoubleRemoteConfigValueByKey("interstitial_success_all");
 
                     bool showSuccessInterstitialAD = false;
                     int iPercent = UnityEngine.Random.Range(0, 100);
-                    if (iPercent < (int)(arf * 100))
+                    if (iPercent < (int)(successAdRate * 100))
                     {
                         showSuccessInterstitialAD = true;
                     }
@@ -1163,7 +1162,7 @@ public class GameManager : MonoBehaviour
                         TSAppEventTrackerController.Instance.LogEventStaticAds(TSAppEventTrackerController.LOG_STATICADS_ELIGIBLE, "interstitial_success");
                         if (ADSController.Instance.isADSStaticReady())
                         {
-                            ADSController.Instance.ShowInterstitialAD(9, "interstitial_success");
+                            ADSController.Instance.ShowInterstitialAD(ADSController.TYPE_WIN_STATIC, "interstitial_success");
                             hasADS = true;
                         }
 
@@ -1199,7 +1198,7 @@ public class GameManager : MonoBehaviour
 
                 // Lose counts are kept per level and per day, using the 0-based level index as the
                 // key suffix.
-                DateTime lastLoseDate = DateTime.ParseExact(PlayerPrefs.GetString("LastLoseDate" + iCurLevel, "19700101").ToString(), "yyyyMMdd", CultureInfo.CurrentCulture);
+                DateTime lastLoseDate = DateTime.ParseExact(PlayerPrefs.GetString("LastLoseDate" + iCurLevel, "19700101"), "yyyyMMdd", CultureInfo.CurrentCulture);
 
                 int iPercent = UnityEngine.Random.Range(0, 100);
                 // The first loss on a level each day uses "interstitial_failure_first". The 2nd
@@ -1208,9 +1207,9 @@ public class GameManager : MonoBehaviour
                 if (lastLoseDate.DayOfYear < DateTime.Now.DayOfYear || lastLoseDate.Year < DateTime.Now.Year) //每日重置的检查
                 {
                     iLoseCount = 1;
-                    double atf = TSAppEventTrackerController.Instance.GetDoubleRemoteConfigValueByKey("interstitial_failure_first");
+                    double failureAdRate = TSAppEventTrackerController.Instance.GetDoubleRemoteConfigValueByKey("interstitial_failure_first");
 
-                    if (iPercent < (int)(atf * 100))
+                    if (iPercent < (int)(failureAdRate * 100))
                     {
                         showFailureInterstitialAD = true;
                     }
@@ -1229,9 +1228,9 @@ public class GameManager : MonoBehaviour
                     iLoseCount = PlayerPrefs.GetInt("TodayLoseCount" + iCurLevel, 1);
                     if (iLoseCount == 2 || iLoseCount == 3)
                     {
-                        double atf = TSAppEventTrackerController.Instance.GetDoubleRemoteConfigValueByKey("interstitial_failure_second");
+                        double failureAdRate = TSAppEventTrackerController.Instance.GetDoubleRemoteConfigValueByKey("interstitial_failure_second");
 
-                        if (iPercent < (int)(atf * 100))
+                        if (iPercent < (int)(failureAdRate * 100))
                         {
                             showFailureInterstitialAD = true;
                         }
@@ -1241,16 +1240,16 @@ public class GameManager : MonoBehaviour
                             TSAppEventTrackerController.Instance.LogEventStaticAds(TSAppEventTrackerController.LOG_STATICADS_ELIGIBLE, "interstitial_failure");
                             if (ADSController.Instance.isADSStaticReady())
                             {
-                                ADSController.Instance.ShowInterstitialAD(10, "interstitial_failure");
+                                ADSController.Instance.ShowInterstitialAD(ADSController.TYPE_LOSE_2_3, "interstitial_failure");
                                 hasADS = true;
                             }
                         }
                     }
                     else
                     {
-                        double atf = TSAppEventTrackerController.Instance.GetDoubleRemoteConfigValueByKey("interstitial_failure_others");
+                        double failureAdRate = TSAppEventTrackerController.Instance.GetDoubleRemoteConfigValueByKey("interstitial_failure_others");
 
-                        if (iPercent < (int)(atf * 100))
+                        if (iPercent < (int)(failureAdRate * 100))
                         {
                             showFailureInterstitialAD = true;
                         }
@@ -1260,7 +1259,7 @@ public class GameManager : MonoBehaviour
                             TSAppEventTrackerController.Instance.LogEventStaticAds(TSAppEventTrackerController.LOG_STATICADS_ELIGIBLE, "interstitial_failure");
                             if (ADSController.Instance.isADSStaticReady())
                             {
-                                ADSController.Instance.ShowInterstitialAD(11, "interstitial_failure");
+                                ADSController.Instance.ShowInterstitialAD(ADSController.TYPE_LOSE_MORE, "interstitial_failure");
                                 hasADS = true;
                             }
                         }
@@ -1504,15 +1503,14 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts the label up or down over 99 frames in steps of end/100, then snaps to the exact
-    /// total. For example, start 500 and end 50 step by 0.5 and finish on 550. The text stays
+    /// Counts the label up or down over 99 frames in steps of amount/100, then snaps to the exact
+    /// total. For example, start 500 and amount 50 step by 0.5 and finish on 550. The text stays
     /// scaled to 1.3 until the last frame.
     /// </summary>
-    public IEnumerator JumpNumber(Text textObject, double start, double end, bool isAdd)
+    public IEnumerator JumpNumber(Text textObject, double start, double amount, bool isAdd)
     {
-        string text = textObject.text;
         double result = 0.0;
-        double delta = (end / 100.0);
+        double delta = (amount / 100.0);
         result = 0.0;
         for (int i = 0; i < 99; i++)
         {
@@ -1531,7 +1529,7 @@ public class GameManager : MonoBehaviour
             yield return 1;
         }
 
-        result = end;
+        result = amount;
         if (isAdd)
         {
             textObject.text = (start + Math.Round(result, 0)).ToString();
@@ -1653,7 +1651,6 @@ public class GameManager : MonoBehaviour
 
     public int GetFreeCoinTime()
     {
-        int FreeCoinTime = PlayerPrefs.GetInt("FreeCoinTime", 0);
-        return FreeCoinTime;
+        return PlayerPrefs.GetInt("FreeCoinTime", 0);
     }
 }
