@@ -346,7 +346,6 @@ public class GamePanelController : MonoBehaviour
 
     private IEnumerator StartDoWinAction()
     {
-        var count = 0;
 
         yield return new WaitForSeconds(0.5f);
         GameManager.Instance.ReportScore();
@@ -460,56 +459,56 @@ public class GamePanelController : MonoBehaviour
         // A hint costs 100 gold. With less, the shop opens and nothing else changes.
         if (GameManager.Instance.GoldCount >= 100)
         {
-            LevelInfoController mj = GameObject.FindGameObjectWithTag("Level").GetComponent<LevelInfoController>();
-            GameObject obj_SightareaMin = mj.obj_SightareaMin;
-            GameObject obj_SightareaMax = mj.obj_SightareaMax;
+            LevelInfoController levelInfo = GameObject.FindGameObjectWithTag("Level").GetComponent<LevelInfoController>();
+            GameObject obj_SightareaMin = levelInfo.obj_SightareaMin;
+            GameObject obj_SightareaMax = levelInfo.obj_SightareaMax;
 
 
-            float angleY = obj_SightareaMin.transform.eulerAngles.z;
-            float angleX = obj_SightareaMax.transform.eulerAngles.z;
+            float areaMinAngle = obj_SightareaMin.transform.eulerAngles.z;
+            float areaMaxAngle = obj_SightareaMax.transform.eulerAngles.z;
 
             // The hint window is always 30 degrees wide, placed around HintRotation by a random
             // offset r in [10, 25). For example, HintRotation 90 with r 15 gives 75 to 105.
-            float fRandomNum = UnityEngine.Random.Range(10.0f, 25.0f);
+            float hintOffset = UnityEngine.Random.Range(10.0f, 25.0f);
 
-            float LoseAngle = mj.HintRotation - fRandomNum;
-            float TestAngle = mj.HintRotation + (30.0f - fRandomNum);
+            float hintMinAngle = levelInfo.HintRotation - hintOffset;
+            float hintMaxAngle = levelInfo.HintRotation + (30.0f - hintOffset);
 
             // eulerAngles.z is in [0, 360), so a lower bound above 270 is the same angle below
             // zero. The hint bound is compared on that scale and converted back to a negative
             // angle for the tween. Only in this branch is the upper bound left unclamped.
-            if (angleY > 270.0f)
+            if (areaMinAngle > 270.0f)
             {
-                LoseAngle = LoseAngle + 360f;
-                if (LoseAngle <= angleY)
+                hintMinAngle = hintMinAngle + 360f;
+                if (hintMinAngle <= areaMinAngle)
                 {
-                    LoseAngle = angleY - 360f;
+                    hintMinAngle = areaMinAngle - 360f;
                 }
                 else
                 {
-                    LoseAngle = LoseAngle - 360f;
+                    hintMinAngle = hintMinAngle - 360f;
                 }
             }
             else
             {
                 // The narrowed window is clamped so it never reaches past the level's own
                 // sight-area limits.
-                if (LoseAngle <= angleY)
+                if (hintMinAngle <= areaMinAngle)
                 {
-                    LoseAngle = angleY;
+                    hintMinAngle = areaMinAngle;
                 }
-                if (TestAngle >= angleX)
+                if (hintMaxAngle >= areaMaxAngle)
                 {
-                    TestAngle = angleX;
+                    hintMaxAngle = areaMaxAngle;
                 }
             }
             // Both area edges get scale 1 before rotating, since they may have been shrunk to
             // zero.
-            mj.obj_SightareaMin.transform.localScale = Vector3.one;
-            mj.obj_SightareaMax.transform.localScale = Vector3.one;
+            levelInfo.obj_SightareaMin.transform.localScale = Vector3.one;
+            levelInfo.obj_SightareaMax.transform.localScale = Vector3.one;
 
-            iTween.RotateTo(mj.obj_SightareaMin,iTween.Hash("rotation",new Vector3(0f, 0f, (float)LoseAngle),"easetype",iTween.EaseType.easeInOutSine,"time",0.9f));
-            iTween.RotateTo(mj.obj_SightareaMax, iTween.Hash("rotation", new Vector3(0f, 0f, (float)TestAngle), "easetype", iTween.EaseType.easeInOutSine, "time", 0.9f));
+            iTween.RotateTo(levelInfo.obj_SightareaMin,iTween.Hash("rotation",new Vector3(0f, 0f, hintMinAngle),"easetype",iTween.EaseType.easeInOutSine,"time",0.9f));
+            iTween.RotateTo(levelInfo.obj_SightareaMax, iTween.Hash("rotation", new Vector3(0f, 0f, hintMaxAngle), "easetype", iTween.EaseType.easeInOutSine, "time", 0.9f));
             GameManager.Instance.SubGoldCount(100);
             // The hint button stays disabled until a refresh, reload or enable sets it back.
             this.btn_UseHint.interactable = false;
@@ -733,10 +732,10 @@ public class GamePanelController : MonoBehaviour
         if (!ADSController.Instance.IsNoAdsInAppPurchased())
         {
             double dProbability = TSAppEventTrackerController.Instance.GetDoubleRemoteConfigValueByKey("interstitial_pause_all");
-			// dProb is 0 to 99, so the remote value is a fraction. For example, 0.3 gives 30, an
+			// roll is 0 to 99, so the remote value is a fraction. For example, 0.3 gives 30, an
 			// ad chance of 30 in 100.
-			int dProb=UnityEngine.Random.Range(0, 100);
-			if(dProb<(int)(dProbability*100))
+			int roll=UnityEngine.Random.Range(0, 100);
+			if(roll<(int)(dProbability*100))
             {
                 // "Eligible" is logged on passing the dice roll, even when no interstitial is
                 // ready to show.
@@ -745,7 +744,7 @@ public class GamePanelController : MonoBehaviour
 
                 if (ADSController.Instance.isADSStaticReady())
                 {
-                    ADSController.Instance.ShowInterstitialAD(7,
+                    ADSController.Instance.ShowInterstitialAD(ADSController.TYPE_PAUSE,
                         "interstitial_pause", -1, Vector3.zero);
                 }
             }
@@ -797,7 +796,7 @@ public class GamePanelController : MonoBehaviour
     {
         if (ADSController.Instance.isADSRewardVideoReady())
         {
-            ADSController.Instance.ShowVideoAds(5,
+            ADSController.Instance.ShowVideoAds(ADSController.TYPE_GAMING_FREEVEDIO,
                 "rewarded_gaming", -1, Vector3.zero);
         }
     }

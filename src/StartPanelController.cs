@@ -102,9 +102,9 @@ public class StartPanelController : MonoBehaviour
         {
             // The epoch is converted to local time so that subtracting it from DateTime.Now gives
             // milliseconds since the epoch.
-            DateTime ts = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0));
-            DateTime dt = System.DateTime.Now;
-            long curTime = Convert.ToInt64(Math.Round(((TimeSpan)(dt - ts)).TotalMilliseconds, MidpointRounding.AwayFromZero));
+            DateTime epoch = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0));
+            DateTime now = System.DateTime.Now;
+            long curTime = Convert.ToInt64(Math.Round((now - epoch).TotalMilliseconds, MidpointRounding.AwayFromZero));
             // curTime / 1000 is integer division, so the remainder is whole seconds. Example: an
             // end time of 1000 with curTime 995500 leaves 5 seconds.
             float seconds = GameManager.i_Gift_time - curTime / 1000;
@@ -121,7 +121,7 @@ public class StartPanelController : MonoBehaviour
                 int minutes = (int)(seconds - hours * 3600) / 60;
                 int second = (int)(seconds - hours * 3600 - minutes * 60);
                 GiftCD.text = string.Format("{0:D2}:{1:D2}:{2:D2}", hours, minutes, second);
-                GiftBtn.GetComponent<Button>().interactable = false;
+                GiftBtn.interactable = false;
                 GiftBtn.GetComponent<Animation>().Stop();
                 // Stopping the animation can leave the button tilted, so the rotation is reset by
                 // hand.
@@ -135,7 +135,7 @@ public class StartPanelController : MonoBehaviour
             GameManager.i_Gift_time = 0;
             PlayerPrefs.SetString("GiftTime", "0");
             GiftCD.text = string.Empty;
-            GiftBtn.GetComponent<Button>().interactable = true;
+            GiftBtn.interactable = true;
             GiftBtn.GetComponent<Animation>().Play();
         }
     }
@@ -261,7 +261,7 @@ public class StartPanelController : MonoBehaviour
         else if (GameManager.Instance.SPECIAL_SHOP == 1)
         {
             // The stored date must be in yyyyMMdd form, or ParseExact throws.
-            DateTime date = DateTime.ParseExact(PlayerPrefs.GetString("SpecialShop2", "19700101").ToString(), "yyyyMMdd", CultureInfo.CurrentCulture);
+            DateTime date = DateTime.ParseExact(PlayerPrefs.GetString("SpecialShop2", "19700101"), "yyyyMMdd", CultureInfo.CurrentCulture);
             // Example: stored 20231231 on 20240105 shows the button. The year check covers a
             // stored date whose day of the year is later.
             if (date.DayOfYear < DateTime.Now.DayOfYear || date.Year < DateTime.Now.Year)
@@ -384,8 +384,8 @@ public class StartPanelController : MonoBehaviour
     }
 
     /// <summary>
-    /// Any open setting or shop group is closed first, with 0.3 s for each to animate out, before
-    /// the camera fades.
+    /// An open setting group is closed first, and if the shop flag is set ShowShop is called (it
+    /// opens the shop view). Each waits 0.3 s before the camera fades.
     /// </summary>
     IEnumerator StartGotoMode()
     {

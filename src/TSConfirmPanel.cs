@@ -281,16 +281,15 @@ public class TSConfirmPanel : MonoBehaviour {
             {
                 // Reminders are only set up when currently off, so a repeated confirm does not
                 // schedule them twice.
-                int tempInt = PlayerPrefs.GetInt("UseNoti", 0);
-                if (tempInt == 0)
+                if (PlayerPrefs.GetInt("UseNoti", 0) == 0)
                 {
                     // Existing notifications are cancelled first so the three ids are rescheduled
                     // from a clean state.
                     TSNotification.Instance.CancelAll();
                     TSNotification.Instance.InitNoti();
-                    TSNotification.Instance.CreateLocalNotificationById(1);
-                    TSNotification.Instance.CreateLocalNotificationById(3);
-                    TSNotification.Instance.CreateLocalNotificationById(2);
+                    TSNotification.Instance.CreateLocalNotificationById(TSNotification.DAILY_GIFT);
+                    TSNotification.Instance.CreateLocalNotificationById(TSNotification.DAILY_CALL);
+                    TSNotification.Instance.CreateLocalNotificationById(TSNotification.TIMELIMIT_GIFT);
                     PlayerPrefs.SetInt("UseNoti", 1);
                     GameManager.Instance.bUseNoti = 1;
                     // The settings button only needs refreshing when that panel is visible.

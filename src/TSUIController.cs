@@ -60,7 +60,7 @@ public class TSUIController : MonoBehaviour {
             if (s_instance == null) {
                 // The instance is looked up in the scene on first access and cached after that. It
                 // stays null if no TSUIController exists yet.
-                s_instance = FindObjectOfType<TSUIController> () as TSUIController;
+                s_instance = FindObjectOfType<TSUIController> ();
             }
 
             return s_instance;
@@ -94,13 +94,13 @@ public class TSUIController : MonoBehaviour {
         // Direction codes: 0 right, 1 left, 2 top, 3 bottom. Any other value keeps the side that
         // was set last.
         if (iChangeDir == 0) {
-            transitioner.GetComponent<Transitioner> ()._transitionOrderPrefab.GetComponent<TransitionOrderSideWipe> ()._startSide = TransitionStartSide.Right;
+            transitioner._transitionOrderPrefab.GetComponent<TransitionOrderSideWipe> ()._startSide = TransitionStartSide.Right;
         } else if (iChangeDir == 1) {
-            transitioner.GetComponent<Transitioner> ()._transitionOrderPrefab.GetComponent<TransitionOrderSideWipe> ()._startSide = TransitionStartSide.Left;
+            transitioner._transitionOrderPrefab.GetComponent<TransitionOrderSideWipe> ()._startSide = TransitionStartSide.Left;
         } else if (iChangeDir == 2) {
-            transitioner.GetComponent<Transitioner> ()._transitionOrderPrefab.GetComponent<TransitionOrderSideWipe> ()._startSide = TransitionStartSide.Top;
+            transitioner._transitionOrderPrefab.GetComponent<TransitionOrderSideWipe> ()._startSide = TransitionStartSide.Top;
         } else if (iChangeDir == 3) {
-            transitioner.GetComponent<Transitioner> ()._transitionOrderPrefab.GetComponent<TransitionOrderSideWipe> ()._startSide = TransitionStartSide.Bottom;
+            transitioner._transitionOrderPrefab.GetComponent<TransitionOrderSideWipe> ()._startSide = TransitionStartSide.Bottom;
         }
         Transitioner.Instance.TransitionOutWithoutChangingScene ();
         // Waits for the whole out animation, which is twice the block time, plus a 0.1 s margin.
@@ -182,10 +182,10 @@ public class TSUIController : MonoBehaviour {
         giftBoxPanel.SetActive (false);
     }
     public void ShowNewComer () {
-        Vector3 firstScale = StartPanelController.Instance.secondGiftBtn.transform.localScale;
+        Vector3 secondGiftScale = StartPanelController.Instance.secondGiftBtn.transform.localScale;
         // The newcomer popup opens only while the start panel's second gift button is visible. A
         // button scaled to zero suppresses the popup.
-        if (firstScale != Vector3.zero) {
+        if (secondGiftScale != Vector3.zero) {
             NewComerPanel.SetActive (true);
         }
     }
@@ -294,7 +294,7 @@ public class TSUIController : MonoBehaviour {
                         // times when no ad was loaded.
                         TSAppEventTrackerController.Instance.LogEventStaticAds (TSAppEventTrackerController.LOG_STATICADS_ELIGIBLE, "interstitial_back");
                         if (ADSController.Instance.isADSStaticReady ()) {
-                            ADSController.Instance.ShowInterstitialAD (6, "interstitial_back", -1, Vector3.zero);
+                            ADSController.Instance.ShowInterstitialAD (ADSController.TYPE_BACK_MAIN, "interstitial_back", -1, Vector3.zero);
                         }
 
                     }
@@ -441,22 +441,21 @@ public class TSUIController : MonoBehaviour {
         taskPanel.SetActive (false);
     }
     public void UpdateThemeDisplay () {
-        List<GameObject[]> tempList = new List<GameObject[]> ();
         int count = GameDataController.Instance.listThemeTags.Count;
         // Tag index i also selects palette entry i, so listThemeTags and each themeColors row must
         // stay in the same order. The row needs at least as many entries as there are tags.
         for (int i = 0; i < count; i++) {
-            GameObject[] temp = GameObject.FindGameObjectsWithTag (GameDataController.Instance.listThemeTags[i]);
-            for (int j = 0; j < temp.Length; j++) {
+            GameObject[] taggedObjects = GameObject.FindGameObjectsWithTag (GameDataController.Instance.listThemeTags[i]);
+            for (int j = 0; j < taggedObjects.Length; j++) {
                 Color nowColor = GameDataController.Instance.themeColors[GameManager.THEME_TYPE][i];
-                if (temp[j].GetComponent<Image> ()) {
+                if (taggedObjects[j].GetComponent<Image> ()) {
                     // Alpha is kept from the element so faded or hidden parts stay that way. When
                     // an object has both an Image and a Text, only the Image is recoloured.
-                    nowColor.a = temp[j].GetComponent<Image> ().color.a;
-                    temp[j].GetComponent<Image> ().color = nowColor;
-                } else if (temp[j].GetComponent<Text> ()) {
-                    nowColor.a = temp[j].GetComponent<Text> ().color.a;
-                    temp[j].GetComponent<Text> ().color = nowColor;
+                    nowColor.a = taggedObjects[j].GetComponent<Image> ().color.a;
+                    taggedObjects[j].GetComponent<Image> ().color = nowColor;
+                } else if (taggedObjects[j].GetComponent<Text> ()) {
+                    nowColor.a = taggedObjects[j].GetComponent<Text> ().color.a;
+                    taggedObjects[j].GetComponent<Text> ().color = nowColor;
                 }
             }
         }
@@ -467,19 +466,18 @@ public class TSUIController : MonoBehaviour {
         // Editor context-menu variant. It forces theme 0 and calls AddList before reading the
         // palette.
         GameManager.THEME_TYPE = 0;
-        List<GameObject[]> tempList = new List<GameObject[]> ();
         int count = GameDataController.Instance.listThemeTags.Count;
         GameDataController.Instance.AddList ();
         for (int i = 0; i < count; i++) {
-            GameObject[] temp = GameObject.FindGameObjectsWithTag (GameDataController.Instance.listThemeTags[i]);
-            for (int j = 0; j < temp.Length; j++) {
+            GameObject[] taggedObjects = GameObject.FindGameObjectsWithTag (GameDataController.Instance.listThemeTags[i]);
+            for (int j = 0; j < taggedObjects.Length; j++) {
                 Color nowColor = GameDataController.Instance.themeColors[GameManager.THEME_TYPE][i];
-                if (temp[j].GetComponent<Image> ()) {
-                    nowColor.a = temp[j].GetComponent<Image> ().color.a;
-                    temp[j].GetComponent<Image> ().color = nowColor;
-                } else if (temp[j].GetComponent<Text> ()) {
-                    nowColor.a = temp[j].GetComponent<Text> ().color.a;
-                    temp[j].GetComponent<Text> ().color = nowColor;
+                if (taggedObjects[j].GetComponent<Image> ()) {
+                    nowColor.a = taggedObjects[j].GetComponent<Image> ().color.a;
+                    taggedObjects[j].GetComponent<Image> ().color = nowColor;
+                } else if (taggedObjects[j].GetComponent<Text> ()) {
+                    nowColor.a = taggedObjects[j].GetComponent<Text> ().color.a;
+                    taggedObjects[j].GetComponent<Text> ().color = nowColor;
                 }
             }
         }
@@ -488,11 +486,7 @@ public class TSUIController : MonoBehaviour {
     [ContextMenu ("UpdateLevelThemeDisplay1")]
     public void UpdateLevelThemeDisplay1 () {
         GameManager.THEME_TYPE = 0;
-        List<GameObject[]> tempList = new List<GameObject[]> ();
-        int count = GameDataController.Instance.listThemeTags.Count;
         GameDataController.Instance.AddList ();
-
-        List<Color> nowcolor = GameDataController.Instance.themeColors[GameManager.THEME_TYPE];
 
         GameObject[] block_reflect_collider = GameObject.FindGameObjectsWithTag ("Block_reflect_collider");
         GameObject[] Block_sawtooth_collider = GameObject.FindGameObjectsWithTag ("Block_sawtooth_collider");
@@ -568,52 +562,52 @@ public class TSUIController : MonoBehaviour {
                 sharpSaw.m_normalArea.GetComponent<Image>().color = nowColor;
             } else if (sharpSaw.iColorType == 4) {
                 nowColor = GameDataController.Instance.themeColors[GameManager.THEME_TYPE][14];
-                Image[] childColor = sharpSaw.upObject.GetComponentsInChildren<Image>();
-                for (int j = 0; j < childColor.Length; j++) {
-                    if (childColor[j].name == "sawTooth(Clone)") {
-                        nowColor.a = childColor[j].GetComponent<Image>().color.a;
-                        childColor[j].GetComponent<Image>().color = nowColor;
+                Image[] childImages = sharpSaw.upObject.GetComponentsInChildren<Image>();
+                for (int j = 0; j < childImages.Length; j++) {
+                    if (childImages[j].name == "sawTooth(Clone)") {
+                        nowColor.a = childImages[j].color.a;
+                        childImages[j].color = nowColor;
                     }
                 }
-                childColor = sharpSaw.downObject.GetComponentsInChildren<Image>();
-                for (int j = 0; j < childColor.Length; j++) {
-                    if (childColor[j].name == "sawTooth(Clone)") {
-                        nowColor.a = childColor[j].GetComponent<Image>().color.a;
-                        childColor[j].GetComponent<Image>().color = nowColor;
+                childImages = sharpSaw.downObject.GetComponentsInChildren<Image>();
+                for (int j = 0; j < childImages.Length; j++) {
+                    if (childImages[j].name == "sawTooth(Clone)") {
+                        nowColor.a = childImages[j].color.a;
+                        childImages[j].color = nowColor;
                     }
                 }
-                childColor = sharpSaw.leftObject.GetComponentsInChildren<Image>();
-                for (int j = 0; j < childColor.Length; j++) {
-                    if (childColor[j].name == "sawTooth(Clone)") {
-                        nowColor.a = childColor[j].GetComponent<Image>().color.a;
-                        childColor[j].GetComponent<Image>().color = nowColor;
+                childImages = sharpSaw.leftObject.GetComponentsInChildren<Image>();
+                for (int j = 0; j < childImages.Length; j++) {
+                    if (childImages[j].name == "sawTooth(Clone)") {
+                        nowColor.a = childImages[j].color.a;
+                        childImages[j].color = nowColor;
                     }
                 }
-                childColor = sharpSaw.rightObject.GetComponentsInChildren<Image>();
-                for (int j = 0; j < childColor.Length; j++) {
-                    if (childColor[j].name == "sawTooth(Clone)") {
-                        nowColor.a = childColor[j].GetComponent<Image>().color.a;
-                        childColor[j].GetComponent<Image>().color = nowColor;
+                childImages = sharpSaw.rightObject.GetComponentsInChildren<Image>();
+                for (int j = 0; j < childImages.Length; j++) {
+                    if (childImages[j].name == "sawTooth(Clone)") {
+                        nowColor.a = childImages[j].color.a;
+                        childImages[j].color = nowColor;
                     }
                 }
             }
         }
         for (int i = 0; i < Sawtooth_Color.Length; i++) {
             nowColor = GameDataController.Instance.themeColors[GameManager.THEME_TYPE][12];
-            Image[] childColor = Sawtooth_Color[i].GetComponentsInChildren<Image>();
-            for (int j = 0; j < childColor.Length; j++) {
-                if (childColor[j].name == "sawTooth(Clone)") {
-                    nowColor.a = childColor[j].GetComponent<Image>().color.a;
-                    childColor[j].GetComponent<Image>().color = nowColor;
+            Image[] childImages = Sawtooth_Color[i].GetComponentsInChildren<Image>();
+            for (int j = 0; j < childImages.Length; j++) {
+                if (childImages[j].name == "sawTooth(Clone)") {
+                    nowColor.a = childImages[j].color.a;
+                    childImages[j].color = nowColor;
                 }
             }
         }
         for (int i = 0; i < Switch_type.Length; i++) {
             nowColor = GameDataController.Instance.themeColors[GameManager.THEME_TYPE][14];
-            Image[] childColor = Switch_type[i].GetComponentsInChildren<Image>();
-            for (int j = 0; j < childColor.Length; j++) {
-                nowColor.a = childColor[j].GetComponent<Image>().color.a;
-                childColor[j].GetComponent<Image>().color = nowColor;
+            Image[] childImages = Switch_type[i].GetComponentsInChildren<Image>();
+            for (int j = 0; j < childImages.Length; j++) {
+                nowColor.a = childImages[j].color.a;
+                childImages[j].color = nowColor;
             }
         }
     }
@@ -691,43 +685,43 @@ public class TSUIController : MonoBehaviour {
                 sharpSaw.m_normalArea.GetComponent<Image> ().color = nowColor;
             } else if (sharpSaw.iColorType == 4) {
                 nowColor = GameDataController.Instance.themeColors[GameManager.THEME_TYPE][14];
-                Image[] childColor = sharpSaw.upObject.GetComponentsInChildren<Image> ();
-                for (int j = 0; j < childColor.Length; j++) {
-                    if (childColor[j].name == "sawTooth(Clone)") {
-                        nowColor.a = childColor[j].GetComponent<Image> ().color.a;
-                        childColor[j].GetComponent<Image> ().color = nowColor;
+                Image[] childImages = sharpSaw.upObject.GetComponentsInChildren<Image> ();
+                for (int j = 0; j < childImages.Length; j++) {
+                    if (childImages[j].name == "sawTooth(Clone)") {
+                        nowColor.a = childImages[j].color.a;
+                        childImages[j].color = nowColor;
                     }
                 }
-                childColor = sharpSaw.downObject.GetComponentsInChildren<Image> ();
-                for (int j = 0; j < childColor.Length; j++) {
-                    if (childColor[j].name == "sawTooth(Clone)") {
-                        nowColor.a = childColor[j].GetComponent<Image> ().color.a;
-                        childColor[j].GetComponent<Image> ().color = nowColor;
+                childImages = sharpSaw.downObject.GetComponentsInChildren<Image> ();
+                for (int j = 0; j < childImages.Length; j++) {
+                    if (childImages[j].name == "sawTooth(Clone)") {
+                        nowColor.a = childImages[j].color.a;
+                        childImages[j].color = nowColor;
                     }
                 }
-                childColor = sharpSaw.leftObject.GetComponentsInChildren<Image> ();
-                for (int j = 0; j < childColor.Length; j++) {
-                    if (childColor[j].name == "sawTooth(Clone)") {
-                        nowColor.a = childColor[j].GetComponent<Image> ().color.a;
-                        childColor[j].GetComponent<Image> ().color = nowColor;
+                childImages = sharpSaw.leftObject.GetComponentsInChildren<Image> ();
+                for (int j = 0; j < childImages.Length; j++) {
+                    if (childImages[j].name == "sawTooth(Clone)") {
+                        nowColor.a = childImages[j].color.a;
+                        childImages[j].color = nowColor;
                     }
                 }
-                childColor = sharpSaw.rightObject.GetComponentsInChildren<Image> ();
-                for (int j = 0; j < childColor.Length; j++) {
-                    if (childColor[j].name == "sawTooth(Clone)") {
-                        nowColor.a = childColor[j].GetComponent<Image> ().color.a;
-                        childColor[j].GetComponent<Image> ().color = nowColor;
+                childImages = sharpSaw.rightObject.GetComponentsInChildren<Image> ();
+                for (int j = 0; j < childImages.Length; j++) {
+                    if (childImages[j].name == "sawTooth(Clone)") {
+                        nowColor.a = childImages[j].color.a;
+                        childImages[j].color = nowColor;
                     }
                 }
             }
         }
         for (int i = 0; i < Sawtooth_Color.Length; i++) {
             nowColor = GameDataController.Instance.themeColors[GameManager.THEME_TYPE][12];
-            Image[] childColor = Sawtooth_Color[i].GetComponentsInChildren<Image> ();
-            for (int j = 0; j < childColor.Length; j++) {
-                if (childColor[j].name == "sawTooth(Clone)") {
-                    nowColor.a = childColor[j].GetComponent<Image> ().color.a;
-                    childColor[j].GetComponent<Image> ().color = nowColor;
+            Image[] childImages = Sawtooth_Color[i].GetComponentsInChildren<Image> ();
+            for (int j = 0; j < childImages.Length; j++) {
+                if (childImages[j].name == "sawTooth(Clone)") {
+                    nowColor.a = childImages[j].color.a;
+                    childImages[j].color = nowColor;
                 }
             }
         }
@@ -735,10 +729,10 @@ public class TSUIController : MonoBehaviour {
             nowColor = GameDataController.Instance.themeColors[GameManager.THEME_TYPE][14];
             // GetComponentsInChildren includes the tagged object itself, so its own Image is
             // recoloured along with every child, without filtering by name.
-            Image[] childColor = Switch_type[i].GetComponentsInChildren<Image> ();
-            for (int j = 0; j < childColor.Length; j++) {
-                nowColor.a = childColor[j].GetComponent<Image> ().color.a;
-                childColor[j].GetComponent<Image> ().color = nowColor;
+            Image[] childImages = Switch_type[i].GetComponentsInChildren<Image> ();
+            for (int j = 0; j < childImages.Length; j++) {
+                nowColor.a = childImages[j].color.a;
+                childImages[j].color = nowColor;
             }
         }
     }
@@ -777,7 +771,7 @@ public class TSUIController : MonoBehaviour {
             // With iLast = 5, buttons 1 to 4 turn green and button 5 keeps its prefab colour; both
             // can be clicked. Buttons 6 and up are disabled and red.
             if (i + 1 > iLast) {
-                button.GetComponent<Button> ().enabled = false;
+                button.enabled = false;
                 button.GetComponentInChildren<Text> ().color = Color.red;
             } else {
 
