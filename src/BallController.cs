@@ -82,9 +82,9 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     {
         goTransform = GetComponent<Transform>();
         lineRenderer = GetComponent<LineRenderer>();
-        // Ray length used for the aiming path.
+        // Stored as a ray length but not read anywhere else.
         nLength = 400;
-        // The launcher's own z distance is kept for converting screen positions.
+        // The launcher's own z distance is stored but not read anywhere else.
         cameraDis = transform.position.z;
     }
 
@@ -129,8 +129,8 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     {
         // Integer Random.Range excludes the upper bound, so each row gets between 1 and iMaxRang -
         // 1 blocks.
-        int sed = UnityEngine.Random.Range(1, iMaxRang);
-        for (int i = 0; i < sed; i++)
+        int blockCount = UnityEngine.Random.Range(1, iMaxRang);
+        for (int i = 0; i < blockCount; i++)
         {
             GameObject obj = Instantiate(Block_reflect);
             obj.transform.parent = BlockParent.transform;
@@ -139,16 +139,16 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             // Range includes both ends.
             obj.transform.localPosition = new Vector3(zhangaiPoints[2].transform.localPosition.x, UnityEngine.Random.Range(1f, 700f), 0);
         }
-        sed = UnityEngine.Random.Range(1, iMaxRang);
-        for (int i = 0; i < sed; i++)
+        blockCount = UnityEngine.Random.Range(1, iMaxRang);
+        for (int i = 0; i < blockCount; i++)
         {
             GameObject obj = Instantiate(Block_reflect);
             obj.transform.parent = BlockParent.transform;
             obj.transform.localScale = new Vector3(UnityEngine.Random.Range(1f, 8f), UnityEngine.Random.Range(1f, 6f), 1);
             obj.transform.localPosition = new Vector3(zhangaiPoints[1].transform.localPosition.x, UnityEngine.Random.Range(1f, 700f), 0);
         }
-        sed = UnityEngine.Random.Range(1, iMaxRang);
-        for (int i = 0; i < sed; i++)
+        blockCount = UnityEngine.Random.Range(1, iMaxRang);
+        for (int i = 0; i < blockCount; i++)
         {
             GameObject obj = Instantiate(Block_reflect);
             obj.transform.parent = BlockParent.transform;
@@ -156,8 +156,8 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             // These rows share the anchor's y and get a random x instead.
             obj.transform.localPosition = new Vector3(UnityEngine.Random.Range(1f, 700f), zhangaiPoints[0].transform.localPosition.y, 0);
         }
-        sed = UnityEngine.Random.Range(1, iMaxRang);
-        for (int i = 0; i < sed; i++)
+        blockCount = UnityEngine.Random.Range(1, iMaxRang);
+        for (int i = 0; i < blockCount; i++)
         {
             GameObject obj = Instantiate(Block_reflect);
             obj.transform.parent = BlockParent.transform;
@@ -171,7 +171,6 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     {
         // Integer Range, so a row can get zero blocks and at most iMaxRang - 1.
         int iNum = UnityEngine.Random.Range(0, iMaxRang);
-        float b = 2;
         int c = 10;
         for (int i = 0; i < iNum; i++)   //aBoss上方的障碍物
         {
@@ -186,11 +185,11 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             obj.transform.localScale = new Vector3(1, 1, 1);
             // Both prefabs must carry SawToothSharpController, or this returns null and the next
             // line throws.
-            SawToothSharpController a = obj.GetComponent<SawToothSharpController>();
+            SawToothSharpController sawTooth = obj.GetComponent<SawToothSharpController>();
             // Size is 44 plus a multiple of 20 with factor 0 to 9, so it runs from 44 to 224 in
             // steps of 20.
-            a.m_normalWidth = 44 + 20 * UnityEngine.Random.Range(0, c);
-            a.m_normalHeight = 44 + 20 * UnityEngine.Random.Range(0, c);
+            sawTooth.m_normalWidth = 44 + 20 * UnityEngine.Random.Range(0, c);
+            sawTooth.m_normalHeight = 44 + 20 * UnityEngine.Random.Range(0, c);
         }
         iNum = UnityEngine.Random.Range(0, iMaxRang);
         for (int i = 0; i < iNum; i++)   //ballgravity 右方的障碍物
@@ -199,9 +198,9 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             obj.transform.parent = BlockParent.transform;
             obj.transform.localPosition = new Vector3(UnityEngine.Random.Range(zhangaiPoints2[1].transform.localPosition.x - 450, zhangaiPoints2[1].transform.localPosition.x + 450), zhangaiPoints2[1].transform.localPosition.y, 0);
             obj.transform.localScale = new Vector3(1, 1, 1);
-            SawToothSharpController a = obj.GetComponent<SawToothSharpController>();
-            a.m_normalWidth = 44 + 20 * UnityEngine.Random.Range(0, c);
-            a.m_normalHeight = 44 + 20 * UnityEngine.Random.Range(0, c);
+            SawToothSharpController sawTooth = obj.GetComponent<SawToothSharpController>();
+            sawTooth.m_normalWidth = 44 + 20 * UnityEngine.Random.Range(0, c);
+            sawTooth.m_normalHeight = 44 + 20 * UnityEngine.Random.Range(0, c);
         }
         iNum = UnityEngine.Random.Range(0, iMaxRang);
         for (int i = 0; i < iNum; i++)   //虫子的障碍物
@@ -210,9 +209,9 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             obj.transform.parent = BlockParent.transform;
             obj.transform.localPosition = new Vector3(UnityEngine.Random.Range(zhangaiPoints2[2].transform.localPosition.x - 450, zhangaiPoints2[2].transform.localPosition.x + 450), zhangaiPoints2[2].transform.localPosition.y, 0);
             obj.transform.localScale = new Vector3(1, 1, 1);
-            SawToothSharpController a = obj.GetComponent<SawToothSharpController>();
-            a.m_normalWidth = 44 + 20 * UnityEngine.Random.Range(0, c);
-            a.m_normalHeight = 44 + 20 * UnityEngine.Random.Range(0, c);
+            SawToothSharpController sawTooth = obj.GetComponent<SawToothSharpController>();
+            sawTooth.m_normalWidth = 44 + 20 * UnityEngine.Random.Range(0, c);
+            sawTooth.m_normalHeight = 44 + 20 * UnityEngine.Random.Range(0, c);
         }
         iNum = UnityEngine.Random.Range(0, iMaxRang);
         for (int i = 0; i < iNum; i++)   //火焰的障碍物
@@ -221,9 +220,9 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             obj.transform.parent = BlockParent.transform;
             obj.transform.localPosition = new Vector3(UnityEngine.Random.Range(zhangaiPoints2[3].transform.localPosition.x - 450, zhangaiPoints2[3].transform.localPosition.x + 450), zhangaiPoints2[3].transform.localPosition.y, 0);
             obj.transform.localScale = new Vector3(1, 1, 1);
-            SawToothSharpController a = obj.GetComponent<SawToothSharpController>();
-            a.m_normalWidth = 44 + 20 * UnityEngine.Random.Range(0, c);
-            a.m_normalHeight = 44 + 20 * UnityEngine.Random.Range(0, c);
+            SawToothSharpController sawTooth = obj.GetComponent<SawToothSharpController>();
+            sawTooth.m_normalWidth = 44 + 20 * UnityEngine.Random.Range(0, c);
+            sawTooth.m_normalHeight = 44 + 20 * UnityEngine.Random.Range(0, c);
         }
         iNum = UnityEngine.Random.Range(0, iMaxRang);
         for (int i = 0; i < iNum; i++)   //回收站上方的障碍物
@@ -232,9 +231,9 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             obj.transform.parent = BlockParent.transform;
             obj.transform.localPosition = new Vector3(UnityEngine.Random.Range(zhangaiPoints2[4].transform.localPosition.x - 450, zhangaiPoints2[4].transform.localPosition.x + 450), zhangaiPoints2[4].transform.localPosition.y, 0);
             obj.transform.localScale = new Vector3(1, 1, 1);
-            SawToothSharpController a = obj.GetComponent<SawToothSharpController>();
-            a.m_normalWidth = 44 + 20 * UnityEngine.Random.Range(0, c);
-            a.m_normalHeight = 44 + 20 * UnityEngine.Random.Range(0, c);
+            SawToothSharpController sawTooth = obj.GetComponent<SawToothSharpController>();
+            sawTooth.m_normalWidth = 44 + 20 * UnityEngine.Random.Range(0, c);
+            sawTooth.m_normalHeight = 44 + 20 * UnityEngine.Random.Range(0, c);
         }
         iNum = UnityEngine.Random.Range(0, iMaxRang);
         for (int i = 0; i < iNum; i++)   //回收站侧面的障碍物
@@ -243,9 +242,9 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             obj.transform.parent = BlockParent.transform;
             obj.transform.localPosition = new Vector3(UnityEngine.Random.Range(zhangaiPoints2[5].transform.localPosition.x - 450, zhangaiPoints2[5].transform.localPosition.x + 450), zhangaiPoints2[5].transform.localPosition.y, 0);
             obj.transform.localScale = new Vector3(1, 1, 1);
-            SawToothSharpController a = obj.GetComponent<SawToothSharpController>();
-            a.m_normalWidth = 44 + 20 * UnityEngine.Random.Range(0, c);
-            a.m_normalHeight = 44 + 20 * UnityEngine.Random.Range(0, c);
+            SawToothSharpController sawTooth = obj.GetComponent<SawToothSharpController>();
+            sawTooth.m_normalWidth = 44 + 20 * UnityEngine.Random.Range(0, c);
+            sawTooth.m_normalHeight = 44 + 20 * UnityEngine.Random.Range(0, c);
         }
     }
 
@@ -255,7 +254,7 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     {
         // Destroy is deferred to the end of the frame, so removing children while iterating over
         // them here does not upset the loop.
-        foreach (Transform trans in BlockParent.gameObject.transform)
+        foreach (Transform trans in BlockParent.transform)
         {
             Debug.Log("所有该脚本的物体下的子物体名称:" + trans.name);
             Destroy(trans.gameObject);
@@ -350,29 +349,29 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         }
         else
         {
-            // a and b mirror the limits by 180 degrees. For example, max 60 gives 240 and min 300
-            // gives 120. They bound the reverse-drag zone.
-            float a = 0;
+            // reverseRangeMax and reverseRangeMin mirror the limits by 180 degrees. For example,
+            // max 60 gives 240 and min 300 gives 120. They bound the reverse-drag zone.
+            float reverseRangeMax = 0;
             if (fArrowRotateRangeMax > 180)
             {
-                a = fArrowRotateRangeMax - 180;
+                reverseRangeMax = fArrowRotateRangeMax - 180;
             }
             else
             {
-                a = fArrowRotateRangeMax + 180;
+                reverseRangeMax = fArrowRotateRangeMax + 180;
             }
-            float b = 0;
+            float reverseRangeMin = 0;
             if (fArrowRotateRangeMin > 180)
             {
-                b = fArrowRotateRangeMin - 180;
+                reverseRangeMin = fArrowRotateRangeMin - 180;
             }
             else
             {
-                b = fArrowRotateRangeMin + 180;
+                reverseRangeMin = fArrowRotateRangeMin + 180;
             }
             if (fArrowRotateRangeMax <= 180 && fArrowRotateRangeMin <= 180)
             {
-                if ((donghua.z <= a && donghua.z >= b) || (((donghua.z <= 360 && donghua.z >= b) || (donghua.z >= 0 && donghua.z <= a)) && (donghua.z <= fArrowRotateRangeMin && donghua.z >= fArrowRotateRangeMax)))//反方向也行
+                if ((donghua.z <= reverseRangeMax && donghua.z >= reverseRangeMin) || (((donghua.z <= 360 && donghua.z >= reverseRangeMin) || (donghua.z >= 0 && donghua.z <= reverseRangeMax)) && (donghua.z <= fArrowRotateRangeMin && donghua.z >= fArrowRotateRangeMax)))//反方向也行
                 {
                     transform.up = new Vector3(diffBallFromArrow.x, diffBallFromArrow.y, 0);
                     slideType = 2;
@@ -403,8 +402,7 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
                 else if (donghua.z < fArrowRotateRangeMin || donghua.z > fArrowRotateRangeMax)//方向不对
                 {
                     canShoot = false;
-                    // The 0.5 margin matches the clamp below, so an angle resting exactly on the
-                    // clamped edge counts as just outside.
+                    // The 0.5 margin applies on the maximum side only.
                     if ((donghua.z > fArrowRotateRangeMax + 0.5 && donghua.z < 360) || (donghua.z < fArrowRotateRangeMin - 180 && donghua.z > 0))
                     {
                         if (slideType == 1)
@@ -431,7 +429,7 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             }
             else if (fArrowRotateRangeMax > 180 && fArrowRotateRangeMin <= 180)
             {
-                if ((donghua.z <= a && donghua.z >= b) || (donghua.z <= 360 && donghua.z >= b) || (donghua.z >= 0 && donghua.z <= a))//反方向也行
+                if ((donghua.z <= reverseRangeMax && donghua.z >= reverseRangeMin) || (donghua.z <= 360 && donghua.z >= reverseRangeMin) || (donghua.z >= 0 && donghua.z <= reverseRangeMax))//反方向也行
                 {
                     transform.up = new Vector3(diffBallFromArrow.x, diffBallFromArrow.y, 0);
                     slideType = 2;
@@ -488,7 +486,7 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             }
             else if (fArrowRotateRangeMax > 180 && fArrowRotateRangeMin > 180)
             {
-                if ((donghua.z <= a && donghua.z >= b))//反方向也行
+                if ((donghua.z <= reverseRangeMax && donghua.z >= reverseRangeMin))//反方向也行
                 {
                     transform.up = new Vector3(diffBallFromArrow.x, diffBallFromArrow.y, 0);
                     slideType = 2;
@@ -547,13 +545,13 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
 
         // Clamping uses the launcher's own angle after this call's rotation, not the saveObject
         // angle checked above.
-        tempRota = transform.eulerAngles;
+        launcherAngles = transform.eulerAngles;
         if (bHasMinus)
         {
             // Turns the negative minimum into its 0–360 form. For example, -30 becomes 330.
-            tempZ = (360 + fArrowRotateRangeMin);
+            wrappedRangeMin = (360 + fArrowRotateRangeMin);
             // eulerAngles.z is always in 0–360, so both halves of the wrapped range are tested.
-            if ((tempRota.z >= 0 && tempRota.z <= fArrowRotateRangeMax) || (tempRota.z >= tempZ && tempRota.z < 360))
+            if ((launcherAngles.z >= 0 && launcherAngles.z <= fArrowRotateRangeMax) || (launcherAngles.z >= wrappedRangeMin && launcherAngles.z < 360))
             {
                 if (GameManager.Instance.isCanShowArrow)
                 {
@@ -567,15 +565,15 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             }
             else
             {
-                if (tempRota.z < 180 && tempRota.z > fArrowRotateRangeMax + 0.5)
+                if (launcherAngles.z < 180 && launcherAngles.z > fArrowRotateRangeMax + 0.5)
                 {
                     // Stops half a degree past the limit, so the launcher sits just outside the
-                    // range and the arrow is not shown.
+                    // range and the arrow keeps its last in-range rotation.
                     transform.eulerAngles = new Vector3(0, 0, fArrowRotateRangeMax + 0.5f);
                 }
-                else if (tempRota.z > 180 && tempRota.z < tempZ - 0.5 && tempRota.z < 360)
+                else if (launcherAngles.z > 180 && launcherAngles.z < wrappedRangeMin - 0.5 && launcherAngles.z < 360)
                 {
-                    transform.eulerAngles = new Vector3(0, 0, (tempZ - 0.5f));
+                    transform.eulerAngles = new Vector3(0, 0, (wrappedRangeMin - 0.5f));
                 }
                 if (bIsDisplayLaser)
                 {
@@ -585,17 +583,17 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         }
         else
         {
-            if (tempRota.z < fArrowRotateRangeMin || tempRota.z > fArrowRotateRangeMax)
+            if (launcherAngles.z < fArrowRotateRangeMin || launcherAngles.z > fArrowRotateRangeMax)
             {
                 if (fArrowRotateRangeMax <= 180 && fArrowRotateRangeMin <= 180)
                 {
                     // Angles above 300 are treated as overshoot past the minimum, wrapping below
                     // 0, instead of past the maximum.
-                    if (tempRota.z > fArrowRotateRangeMax + 0.5 && tempRota.z < 300)
+                    if (launcherAngles.z > fArrowRotateRangeMax + 0.5 && launcherAngles.z < 300)
                     {
                         transform.eulerAngles = new Vector3(0, 0, fArrowRotateRangeMax + 0.5f);
                     }
-                    else if (tempRota.z < fArrowRotateRangeMin - 0.5 || tempRota.z > 300)
+                    else if (launcherAngles.z < fArrowRotateRangeMin - 0.5 || launcherAngles.z > 300)
                     {
                         transform.eulerAngles = new Vector3(0, 0, fArrowRotateRangeMin - 0.5f);
                     }
@@ -603,11 +601,11 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
                 else if (fArrowRotateRangeMax > 180 && fArrowRotateRangeMin <= 180)
                 {
 
-                    if (tempRota.z > fArrowRotateRangeMax + 0.5)
+                    if (launcherAngles.z > fArrowRotateRangeMax + 0.5)
                     {
                         transform.eulerAngles = new Vector3(0, 0, fArrowRotateRangeMax + 0.5f);
                     }
-                    else if (tempRota.z < fArrowRotateRangeMin - 0.5)
+                    else if (launcherAngles.z < fArrowRotateRangeMin - 0.5)
                     {
                         transform.eulerAngles = new Vector3(0, 0, fArrowRotateRangeMin - 0.5f);
                     }
@@ -615,11 +613,11 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
                 else if (fArrowRotateRangeMax > 180 && fArrowRotateRangeMin > 180)
                 {
                     // Angles below 90 are taken as overshoot past the maximum, wrapping past 360.
-                    if (tempRota.z > fArrowRotateRangeMax + 0.5 || tempRota.z < 90)
+                    if (launcherAngles.z > fArrowRotateRangeMax + 0.5 || launcherAngles.z < 90)
                     {
                         transform.eulerAngles = new Vector3(0, 0, fArrowRotateRangeMax + 0.5f);
                     }
-                    else if (tempRota.z < fArrowRotateRangeMin - 0.5)
+                    else if (launcherAngles.z < fArrowRotateRangeMin - 0.5)
                     {
                         transform.eulerAngles = new Vector3(0, 0, fArrowRotateRangeMin - 0.5f);
                     }
@@ -666,7 +664,7 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         }
     }
     private float fLastRotateZ;
-    private float tempZ;
+    private float wrappedRangeMin;
     public GameObject saveObject;
     private float SaveLastAngle;
     private int slideType;
@@ -687,7 +685,7 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     #endregion
 
     #region 手势控制
-    private Vector3 tempRota;
+    private Vector3 launcherAngles;
 
     // 开始拖拽+
     public void DragStart()
@@ -772,15 +770,15 @@ public class BallController : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         GameManager.Instance.isUseHint = false;
         // The ball spawns under the launcher's parent at the launcher's local position, so both
         // share one coordinate space.
-        GameObject go1 = Instantiate(shootball, transform.parent);
-        go1.transform.localPosition = transform.localPosition;
+        GameObject firedBall = Instantiate(shootball, transform.parent);
+        firedBall.transform.localPosition = transform.localPosition;
         // A single impulse along the launcher's up axis. The launch speed depends on this 5000 and
         // the ball's Rigidbody2D mass.
-        go1.GetComponent<Rigidbody2D>().AddForce(goTransform.up * 5000);
+        firedBall.GetComponent<Rigidbody2D>().AddForce(goTransform.up * 5000);
         // A tagged EndPoint object carrying LookRotate must exist, or this throws. It is made to
         // follow the new ball.
-        GameObject eyecode = GameObject.FindGameObjectWithTag("EndPoint");
-        eyecode.GetComponent<LookRotate>().other = go1.transform;
+        GameObject endPoint = GameObject.FindGameObjectWithTag("EndPoint");
+        endPoint.GetComponent<LookRotate>().other = firedBall.transform;
 
         GameManager.Instance.is_canTouch = false;
         // The sight range markers are hidden by zero scale rather than being deactivated.

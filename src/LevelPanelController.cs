@@ -246,7 +246,7 @@ public class LevelPanelController : MonoBehaviour
                 Button bButton = pageP.obj_Levels[b].GetComponent<Button>();
                 bButton.name = "LevelBtn (" + iCurrLevel + ")";
                 bButton.GetComponent<LevelBtnController>().txt_Level.text = iCurrLevel.ToString();
-                bButton.GetComponent<LevelBtnController>().GetComponent<Button>().enabled = true;
+                bButton.enabled = true;
             }
         }
     }
@@ -298,27 +298,27 @@ public class LevelPanelController : MonoBehaviour
     /// </summary>
     private void PlaySelectAni(int iLevel)
     {
-        GameObject a = obj_Level_Pages[currPageNum];
-        GameObject[] b = a.GetComponent<LevelPageProperty>().obj_Levels;
+        GameObject currentPage = obj_Level_Pages[currPageNum];
+        GameObject[] levelBtns = currentPage.GetComponent<LevelPageProperty>().obj_Levels;
 
-        for (int j = 0; j < b.Length; j++)
+        for (int j = 0; j < levelBtns.Length; j++)
         {
-            if (b[j].GetComponent<LevelBtnController>().txt_Level.text != iLevel.ToString())
+            if (levelBtns[j].GetComponent<LevelBtnController>().txt_Level.text != iLevel.ToString())
             {
-                iTween.ScaleTo(b[j].gameObject, iTween.Hash("local", true, "scale", Vector3.zero, "time", 0.2f, 
-        "oncomplete", "HideOtherLevelBtns", "oncompletetarget", gameObject, "oncompleteparams", b[j].gameObject, "easetype", iTween.EaseType.easeInBack));
+                iTween.ScaleTo(levelBtns[j].gameObject, iTween.Hash("local", true, "scale", Vector3.zero, "time", 0.2f, 
+        "oncomplete", "HideOtherLevelBtns", "oncompletetarget", gameObject, "oncompleteparams", levelBtns[j].gameObject, "easetype", iTween.EaseType.easeInBack));
             }
             else
             {
-                LevelBtnController eL = b[j].GetComponent<LevelBtnController>();
+                LevelBtnController chosenBtn = levelBtns[j].GetComponent<LevelBtnController>();
 
-                eL.HideSaw();
-                GameObject ba = Instantiate(obj_ShootBall, tran_Shooter.parent);
-                ba.transform.localPosition = tran_Shooter.localPosition;
+                chosenBtn.HideSaw();
+                GameObject firedBall = Instantiate(obj_ShootBall, tran_Shooter.parent);
+                firedBall.transform.localPosition = tran_Shooter.localPosition;
                 // Only the direction matters; every shot gets the same force of 10000.
-                ba.GetComponent<Rigidbody2D>().AddForce((b[j].transform.position - tran_Shooter.position).normalized * 10000);
-                tran_Shooter.up = new Vector3((b[j].transform.position - tran_Shooter.position).x,
-                    (b[j].transform.position - tran_Shooter.position).y, 0);
+                firedBall.GetComponent<Rigidbody2D>().AddForce((levelBtns[j].transform.position - tran_Shooter.position).normalized * 10000);
+                tran_Shooter.up = new Vector3((levelBtns[j].transform.position - tran_Shooter.position).x,
+                    (levelBtns[j].transform.position - tran_Shooter.position).y, 0);
 
             }
         }
@@ -386,7 +386,7 @@ public class LevelPanelController : MonoBehaviour
                 {
                     levelB.ShowPanelWithIndex(LevelBtnController.PANEL_CANNOT);
                     levelB.txt_Level.transform.localScale = new Vector3(0.6f, 0.6f, 1);
-                    levelB.txt_Level.GetComponent<Text>().color = GameDataController.Instance.themeColors[GameManager.THEME_TYPE][1];
+                    levelB.txt_Level.color = GameDataController.Instance.themeColors[GameManager.THEME_TYPE][1];
                     levelB.GetComponent<Button>().enabled = false;
                 }
                 else if (iLastLevel == iBtnLevel)
@@ -395,13 +395,13 @@ public class LevelPanelController : MonoBehaviour
                     levelB.ShowSaw();
                     currPageNum = i;
                     levelB.txt_Level.transform.localScale = Vector3.one * 1.2f;
-                    levelB.txt_Level.GetComponent<Text>().color = Color.white;
+                    levelB.txt_Level.color = Color.white;
                     levelB.GetComponent<Button>().enabled = true;
                 }
                 else if (iLastLevel > iBtnLevel)
                 {
                     levelB.txt_Level.transform.localScale = new Vector3(0.8f, 0.8f, 1);
-                    levelB.txt_Level.GetComponent<Text>().color = Color.white;
+                    levelB.txt_Level.color = Color.white;
                     levelB.GetComponent<Button>().enabled = true;
                     // Star and status arrays are zero-based and read from chapter 0 whatever
                     // currentChapter is. A star value of 1 shows the skip state.
@@ -545,13 +545,13 @@ public class LevelPanelController : MonoBehaviour
         GameObject aHalo = Instantiate(obj_Halo, trans);
         aHalo.transform.localPosition = Vector3.zero;
 
-        Transform[] allC = aHalo.GetComponentsInChildren<Transform>();
-        foreach (Transform childC in allC)
+        Transform[] children = aHalo.GetComponentsInChildren<Transform>();
+        foreach (Transform child in children)
         {
-            if (childC.GetComponent<GUIAnim>())
+            if (child.GetComponent<GUIAnim>())
             {
-                childC.GetComponent<Image>().color = GameDataController.Instance.themeColors[GameManager.THEME_TYPE][3];
-                childC.GetComponent<GUIAnim>().MoveOut(GUIAnimSystem.eGUIMove.SelfAndChildren);
+                child.GetComponent<Image>().color = GameDataController.Instance.themeColors[GameManager.THEME_TYPE][3];
+                child.GetComponent<GUIAnim>().MoveOut(GUIAnimSystem.eGUIMove.SelfAndChildren);
             }
         }
     }

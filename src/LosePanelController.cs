@@ -55,11 +55,11 @@ public class LosePanelController : MonoBehaviour {
         // array are used; each array needs at least three.
         if (GameManager.loseTime > 1)
         {
-            m_loseText.text = MonoSingleton<LocalizationService> .Instance.GetTextByKey(loseStr2[Random.Range(0, 3)].ToString());
+            m_loseText.text = MonoSingleton<LocalizationService> .Instance.GetTextByKey(loseStr2[Random.Range(0, 3)]);
         }
         else
         {
-            m_loseText.text = MonoSingleton<LocalizationService>.Instance.GetTextByKey(loseStr1[Random.Range(0, 3)].ToString());
+            m_loseText.text = MonoSingleton<LocalizationService>.Instance.GetTextByKey(loseStr1[Random.Range(0, 3)]);
         }
 
         // After more than three losses showBtns[1] replaces showBtns[0], swapped by scale rather
@@ -145,7 +145,7 @@ public class LosePanelController : MonoBehaviour {
     public void SkipBtnClick()
     {
         ADSController.Instance.HidehNativeAds();
-        TSUIController.Instance.ShowConfirm(10);
+        TSUIController.Instance.ShowConfirm(TSConfirmPanel.CONFIRM_TYPE_SKIPLEVEL);
     }
     IEnumerator StartBackToLevel()
     {

@@ -119,9 +119,9 @@ public class PausePanelController : MonoBehaviour
 
         // The "PlayerTrigger" object is removed before a restart or leaving the level; the check
         // lets this pass when none exists.
-        GameObject tmp = GameObject.FindGameObjectWithTag( "PlayerTrigger" );
-        if ( tmp ) {
-            Destroy( tmp );
+        GameObject playerTrigger = GameObject.FindGameObjectWithTag( "PlayerTrigger" );
+        if ( playerTrigger ) {
+            Destroy( playerTrigger );
         }
         Time.timeScale = 1;
         AnimationMoveOut();
@@ -171,9 +171,9 @@ public class PausePanelController : MonoBehaviour
     }
 
     public void BackToLevel() {
-        GameObject tmp = GameObject.FindGameObjectWithTag( "PlayerTrigger" );
-        if ( tmp ) {
-            Destroy( tmp );
+        GameObject playerTrigger = GameObject.FindGameObjectWithTag( "PlayerTrigger" );
+        if ( playerTrigger ) {
+            Destroy( playerTrigger );
         }
 
         GameManager.loseTime = 0;

@@ -94,11 +94,11 @@ public class WinPanelController : MonoBehaviour
         {
             // Random.Range with ints excludes the upper bound, so only indices 0 to 2 are used and
             // WinStr1 and WinStr2 each need at least three keys.
-            WinText.text =  MonoSingleton<LocalizationService>.Instance.GetTextByKey(WinStr2[UnityEngine.Random.Range(0, 3)].ToString());
+            WinText.text =  MonoSingleton<LocalizationService>.Instance.GetTextByKey(WinStr2[UnityEngine.Random.Range(0, 3)]);
         }
         else
         {
-            WinText.text =  MonoSingleton<LocalizationService>.Instance.GetTextByKey(WinStr1[UnityEngine.Random.Range(0, 3)].ToString());
+            WinText.text =  MonoSingleton<LocalizationService>.Instance.GetTextByKey(WinStr1[UnityEngine.Random.Range(0, 3)]);
         }
         btn_NextBtn.interactable = true;
 
@@ -106,10 +106,10 @@ public class WinPanelController : MonoBehaviour
         obj_FirstShare.transform.localScale = Vector3.zero;
         // A missing key falls back to a past date, so a player who never shared gets the bonus.
         // The format must match the one AddFirstShareReward writes.
-        DateTime ts = DateTime.ParseExact(PlayerPrefs.GetString("LastShareDate", "19700101").ToString(), "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
+        DateTime lastShareDate = DateTime.ParseExact(PlayerPrefs.GetString("LastShareDate", "19700101"), "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
         // True when the saved share is on an earlier day of the year or in an earlier year. For
         // example, a share saved on day 40 qualifies on day 41 of the same year.
-        if (ts.DayOfYear < DateTime.Now.DayOfYear || ts.Year < DateTime.Now.Year)
+        if (lastShareDate.DayOfYear < DateTime.Now.DayOfYear || lastShareDate.Year < DateTime.Now.Year)
         {
             isFirstShare = true;
             obj_FirstShare.transform.localScale = Vector3.one;
