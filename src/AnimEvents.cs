@@ -35,9 +35,9 @@ public class AnimEvents : MonoBehaviour {
 		}
 		public void hideBall()
 		{
-		Color changeColor = GameDataController.Instance.themeColors [GameManager.THEME_TYPE] [3];
+		Color themeColor = GameDataController.Instance.themeColors [GameManager.THEME_TYPE] [3];
 		// Keeps the theme colour but sets alpha 0, so the ball is hidden while staying active.
-		GameObject.Find ("centerball").GetComponent<Image> ().color = new Color (changeColor.r, changeColor.g, changeColor.b, 0f);
+		GameObject.Find ("centerball").GetComponent<Image> ().color = new Color (themeColor.r, themeColor.g, themeColor.b, 0f);
 		}
 
 

@@ -30,9 +30,9 @@ public class AreaController : MonoBehaviour,IPointerDownHandler,IDragHandler,IEn
 						// Example: a touch offset of (0.3, -0.2) points up along (-3, 2), opposite
 						// the finger, like pulling a slingshot.
 						float showR = 10f;//控制箭頭長度
-						Vector3 tar = (touchPosition - transform.position);
-						transform.up = new Vector3 (-(tar.x * showR), -(tar.y * showR), 0);
-						bc.arrow.transform.up = new Vector3 (-(tar.x * showR), -(tar.y * showR), 0);
+						Vector3 touchOffset = (touchPosition - transform.position);
+						transform.up = new Vector3 (-(touchOffset.x * showR), -(touchOffset.y * showR), 0);
+						bc.arrow.transform.up = new Vector3 (-(touchOffset.x * showR), -(touchOffset.y * showR), 0);
 			}
 
 					void IPointerDownHandler.OnPointerDown(UnityEngine.EventSystems.PointerEventData eventData)

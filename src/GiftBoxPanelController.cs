@@ -18,7 +18,7 @@ public class GiftBoxPanelController : MonoBehaviour {
 	public Text CountText; 
 	public Text GetCoinExplain;
 
-	private int GetCoin;
+	private int giftCoins;
 	public Button btnGetDouble;
 	public static GiftBoxPanelController s_instance; 
 
@@ -74,13 +74,13 @@ public class GiftBoxPanelController : MonoBehaviour {
 
 	private void getGift(){
 		if (GameManager.isFirstLogin) {
-			GetCoin = 200;
+			giftCoins = 200;
 		} else {
-			GetCoin = CoinCounts [UnityEngine.Random.Range (0, CoinCounts.Length)]; 
+			giftCoins = CoinCounts [UnityEngine.Random.Range (0, CoinCounts.Length)]; 
 		}
 
-		CountText.text = GetCoin.ToString (); 
-		GetCoinExplain.text = MonoSingleton<LocalizationService>.Instance.GetTextByKey_1 ("GetCoin",GetCoin.ToString());
+		CountText.text = giftCoins.ToString (); 
+		GetCoinExplain.text = MonoSingleton<LocalizationService>.Instance.GetTextByKey_1 ("GetCoin",giftCoins.ToString());
 	}
 
 
@@ -186,12 +186,10 @@ public class GiftBoxPanelController : MonoBehaviour {
 		
 		PlayerPrefs.SetString ("GiftTime",GameManager.i_Gift_time.ToString());
 
-		int _temp_use_noti = PlayerPrefs.GetInt ("UseNoti", 0);
-
-		if (_temp_use_noti == 0) {
+		if (PlayerPrefs.GetInt ("UseNoti", 0) == 0) {
 			
 		} else {
-			TSNotification.Instance.CreateLocalNotificationById (2);
+			TSNotification.Instance.CreateLocalNotificationById (TSNotification.TIMELIMIT_GIFT);
 		}
 
 
@@ -204,12 +202,12 @@ public class GiftBoxPanelController : MonoBehaviour {
 			{
 				if(ADSController.Instance.isADSRewardVideoReady())
 				{	
-					ADSController.Instance.ShowVideoAds(2,"rewarded_doublebonus",GetCoin * 2,GiftObject.transform.position);
+					ADSController.Instance.ShowVideoAds(ADSController.TYPE_GIFTBOX_DOUBLE,"rewarded_doublebonus",giftCoins * 2,GiftObject.transform.position);
 				}
 			}
 			else
 			{	
-				GameManager.Instance.AddGoldCollectIPositionType (GiftObject.transform.position, GetCoin * 2);
+				GameManager.Instance.AddGoldCollectIPositionType (GiftObject.transform.position, giftCoins * 2);
 			}
 			
 		}
@@ -230,14 +228,14 @@ public class GiftBoxPanelController : MonoBehaviour {
 				String _temp_date_last = PlayerPrefs.GetString("LastFreeBonus", string.Empty); 
 				if (_temp_date_last != string.Empty) {
 					
-					DateTime _temp_time_date = DateTime.ParseExact(PlayerPrefs.GetString("LastFreeBonus", "19700101").ToString(), "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
+					DateTime _temp_time_date = DateTime.ParseExact(PlayerPrefs.GetString("LastFreeBonus", "19700101"), "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
 					
 					if(_temp_time_date.DayOfYear < DateTime.Now.DayOfYear || _temp_time_date.Year < DateTime.Now.Year)
 					{
 						if (ADSController.Instance.isADSRewardVideoReady())
 						{	
 							
-							ADSController.Instance.ShowVideoAds(3,"rewarded_bonusforced",GetCoin,GiftObject.transform.position);
+							ADSController.Instance.ShowVideoAds(ADSController.TYPE_GIFTBOX_DOUBLE_FORCE,"rewarded_bonusforced",giftCoins,GiftObject.transform.position);
 							
 							_temp_date_last = string.Format("{0:yyyyMMdd}", DateTime.Now);
 							PlayerPrefs.SetString("LastFreeBonus",_temp_date_last);
@@ -248,14 +246,14 @@ public class GiftBoxPanelController : MonoBehaviour {
 					{
 						if(ADSController.Instance.isADSStaticReady())
 						{
-							ADSController.Instance.ShowInterstitialAD(1,"interstitial_bonus",GetCoin,GiftObject.transform.position);
+							ADSController.Instance.ShowInterstitialAD(ADSController.TYPE_GIFTBOX_SINGLE,"interstitial_bonus",giftCoins,GiftObject.transform.position);
 						}
 					}
 				} else {
 					
 					if(ADSController.Instance.isADSStaticReady())
 					{
-						ADSController.Instance.ShowInterstitialAD(1,"interstitial_bonus",GetCoin,GiftObject.transform.position);
+						ADSController.Instance.ShowInterstitialAD(ADSController.TYPE_GIFTBOX_SINGLE,"interstitial_bonus",giftCoins,GiftObject.transform.position);
 						_temp_date_last = string.Format("{0:yyyyMMdd}", DateTime.Now);
 						PlayerPrefs.SetString("LastFreeBonus",_temp_date_last);
 					}
@@ -263,7 +261,7 @@ public class GiftBoxPanelController : MonoBehaviour {
 			}	
 			
 			//這個方法會連給金幣所以放在外面
-			GameManager.Instance.AddGoldCollectIPositionType (GiftObject.transform.position, GetCoin);
+			GameManager.Instance.AddGoldCollectIPositionType (GiftObject.transform.position, giftCoins);
 			
 			TSAppEventTrackerController.Instance.LogEventBehavior (TSAppEventTrackerController.LOG_GIFTBOX_GAIN_SINGLE, string.Empty, string.Empty, string.Empty);
 			

@@ -43,7 +43,7 @@ public class LanguagePanelController : MonoBehaviour {
 		TSUIController.Instance.UpdateThemeDisplay();
 		m_BlackBg.MoveIn();
 		m_LanguageGroup.MoveIn();
-		currentLanguage (GameManager.LANGUAGE_TYPE);
+		MoveFrameToLanguage (GameManager.LANGUAGE_TYPE);
 	}
 	
 	void OnDisable()
@@ -69,7 +69,7 @@ public class LanguagePanelController : MonoBehaviour {
 		
 		TSSoundController.Instance.PlaySound (TSSoundController.SOUND_TYPE.CLICK_PAPER); 
 		
-		currentLanguage (type);
+		MoveFrameToLanguage (type);
 		 
 		GameManager.LANGUAGE_TYPE = type;
 		PlayerPrefs.SetInt ("CurrentLanguageType", GameManager.LANGUAGE_TYPE); 
@@ -82,7 +82,7 @@ public class LanguagePanelController : MonoBehaviour {
 		TSUIController.Instance.settingPanel.SendMessage ("updateRateBtn");
 	} 
 	
-	private void currentLanguage(int type){ 
+	private void MoveFrameToLanguage(int type){ 
 		 
 		img_Frame.transform.parent = LanguageBtn[type].transform;
 		img_Frame.transform.localPosition = Vector3.zero;

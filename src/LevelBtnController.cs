@@ -95,38 +95,38 @@ public class LevelBtnController : MonoBehaviour {
 	    
 		if(obj_Panels[PANEL_CURR].activeInHierarchy)
 		{
-			Hashtable ht0 = new Hashtable();
-			ht0.Add("time",0.2f);
-			ht0.Add("easeType", iTween.EaseType.linear);
+			Hashtable scaleArgs = new Hashtable();
+			scaleArgs.Add("time",0.2f);
+			scaleArgs.Add("easeType", iTween.EaseType.linear);
 
-			ht0.Add ("islocal", true);  
+			scaleArgs.Add ("islocal", true);  
 			
-			ht0.Add("scale", Vector3.one);
-			iTween.ScaleTo(saw,ht0);
+			scaleArgs.Add("scale", Vector3.one);
+			iTween.ScaleTo(saw,scaleArgs);
 		}
 		else if(obj_Panels[PANEL_PASS0].activeInHierarchy 
 		        || obj_Panels[PANEL_PASS1].activeInHierarchy
 		        || obj_Panels[PANEL_PASS2].activeInHierarchy)
 		{
 			
-			GameObject _temp_obj = null;
+			GameObject passPanel = null;
 			
 			if(obj_Panels[PANEL_PASS0].activeInHierarchy)
 			{
-				_temp_obj = obj_Panels[PANEL_PASS0];
+				passPanel = obj_Panels[PANEL_PASS0];
 			}
 			else if(obj_Panels[PANEL_PASS1].activeInHierarchy)
 			{
-				_temp_obj = obj_Panels[PANEL_PASS1];
+				passPanel = obj_Panels[PANEL_PASS1];
 			}
 			else if(obj_Panels[PANEL_PASS2].activeInHierarchy)
 			{
-				_temp_obj = obj_Panels[PANEL_PASS2];
+				passPanel = obj_Panels[PANEL_PASS2];
 			} 
-			if(_temp_obj != null) 
+			if(passPanel != null) 
 			{
 
-				Transform[] trsPoints = _temp_obj.GetComponentsInChildren<Transform> ();
+				Transform[] trsPoints = passPanel.GetComponentsInChildren<Transform> ();
 				foreach (Transform pt in trsPoints) 
 				{
 					if(pt.name != "center")
@@ -139,49 +139,49 @@ public class LevelBtnController : MonoBehaviour {
 	    
 		if(obj_Panels[PANEL_CURR].activeInHierarchy)
 		{
-			Hashtable ht0 = new Hashtable();
-			ht0.Add("time",0.2f);
-			ht0.Add("easeType", iTween.EaseType.linear);
+			Hashtable scaleArgs = new Hashtable();
+			scaleArgs.Add("time",0.2f);
+			scaleArgs.Add("easeType", iTween.EaseType.linear);
 			
-			ht0.Add ("islocal", true); 
+			scaleArgs.Add ("islocal", true); 
 			
-			ht0.Add("scale", Vector3.zero);
-			iTween.ScaleTo(saw,ht0);
+			scaleArgs.Add("scale", Vector3.zero);
+			iTween.ScaleTo(saw,scaleArgs);
 		}
 		else if(obj_Panels[PANEL_PASS0].activeInHierarchy 
 		        || obj_Panels[PANEL_PASS1].activeInHierarchy
 		        || obj_Panels[PANEL_PASS2].activeInHierarchy)
 		{
 			
-			GameObject _temp_obj = null;
+			GameObject passPanel = null;
 			
-			string _temp_panel_name = string.Empty;
+			string leapName = string.Empty;
 			
 			if(obj_Panels[PANEL_PASS0].activeInHierarchy)
 			{
-				_temp_obj = obj_Panels[PANEL_PASS0];
+				passPanel = obj_Panels[PANEL_PASS0];
 				
-				_temp_panel_name = "leap0";
+				leapName = "leap0";
 			}
 			else if(obj_Panels[PANEL_PASS1].activeInHierarchy)
 			{
-				_temp_obj = obj_Panels[PANEL_PASS1];
+				passPanel = obj_Panels[PANEL_PASS1];
 				
-				_temp_panel_name = "leap1";
+				leapName = "leap1";
 			}
 			else if(obj_Panels[PANEL_PASS2].activeInHierarchy)
 			{
-				_temp_obj = obj_Panels[PANEL_PASS2];
+				passPanel = obj_Panels[PANEL_PASS2];
 				
-				_temp_panel_name = "leap2";
+				leapName = "leap2";
 			} 
-			if(_temp_obj != null)
+			if(passPanel != null)
 			{
-				Transform[] trsPoints = _temp_obj.GetComponentsInChildren<Transform> ();
+				Transform[] trsPoints = passPanel.GetComponentsInChildren<Transform> ();
 				foreach (Transform pt in trsPoints) 
 				{
 
-					if(pt.name == _temp_panel_name)
+					if(pt.name == leapName)
 						iTween.FadeTo(pt.gameObject,0,0.1f);
 				}
 			} 

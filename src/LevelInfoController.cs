@@ -39,11 +39,11 @@ public class LevelInfoController : MonoBehaviour {
 		obj_Coins = new GameObject[obj_CoinsPos.Length];
 		for (int i = 0; i < obj_CoinsPos.Length; i++)
         {
-            GameObject go_tmp = Instantiate(prefab_Coin);
-            go_tmp.transform.parent = obj_CoinsPos[i].transform;
-			go_tmp.transform.localScale = Vector3.one;			
-			go_tmp.transform.localPosition = Vector3.zero;
-			obj_Coins[i] = go_tmp;
+            GameObject coin = Instantiate(prefab_Coin);
+            coin.transform.parent = obj_CoinsPos[i].transform;
+			coin.transform.localScale = Vector3.one;			
+			coin.transform.localPosition = Vector3.zero;
+			obj_Coins[i] = coin;
 		}
 
 		// Instantiate EndPoint
@@ -71,7 +71,7 @@ public class LevelInfoController : MonoBehaviour {
 	IEnumerator showLevel()
 	{
 		GameObject Sight = GameObject.Find("Sight");
-		// Found by the default clone name; renaming prefab_EndPoint breaks this lookup.
+		// Found by the default clone name; renaming the prefab assigned to prefab_EndPoint breaks this lookup.
 		GameObject Endpoint = GameObject.Find("Endpoint(Clone)");
 		GameObject Endpoint_Particle = GameObject.Find("Endpoint_Particle");
 		GameObject blockParent = GameObject.Find("BlockParent");

@@ -58,11 +58,11 @@ public class ModePanelController : MonoBehaviour
 
         // The cooldown runs on wall-clock time saved between sessions, so it keeps counting while
         // the app is closed.
-        long last_time = GetTimeOffset();
-        if (last_time < 3600L)
+        long elapsedSeconds = GetTimeOffset();
+        if (elapsedSeconds < 3600L)
         {
             btn_GetHintBtn.interactable = false;
-            countDownNum = 3600 - last_time;
+            countDownNum = 3600 - elapsedSeconds;
             StopCoroutine(StartUpdateCountDownText());
             StartCoroutine(StartUpdateCountDownText());
         }
@@ -79,14 +79,13 @@ public class ModePanelController : MonoBehaviour
     /// </summary>
     long GetTimeOffset() {
         long last_time = 0;
-        string oldMilli = PlayerPrefs.GetString("OldMillSecond", "131666251749291991");
+        string storedFileTime = PlayerPrefs.GetString("OldMillSecond", "131666251749291991");
 
-        last_time = long.Parse(oldMilli);
+        last_time = long.Parse(storedFileTime);
         long nowTime = System.DateTime.Now.ToFileTime();
-        long time = nowTime - last_time;
-        System.DateTime time_pass = System.DateTime.FromFileTime(time);
-        long t_time = time / 10000000;
-        return t_time;
+        long elapsedTicks = nowTime - last_time;
+        System.DateTime time_pass = System.DateTime.FromFileTime(elapsedTicks);
+        return elapsedTicks / 10000000;
     }
 
     void StartCountDown() {
@@ -138,7 +137,7 @@ public class ModePanelController : MonoBehaviour
                 iCurrLevel = chapterLevelsArray[i];
             }
             txt_ChapterPrg[i].text = iCurrLevel + "/40";
-            img_ChapterPrg[i].fillAmount = (float)iCurrLevel / (float)40.0f;
+            img_ChapterPrg[i].fillAmount = (float)iCurrLevel / 40.0f;
         }
     }
     public void GotoStart()

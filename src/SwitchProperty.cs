@@ -77,14 +77,14 @@ public class SwitchProperty : MonoBehaviour
 
     public void ChangeAlphaMax()
     {
-        Hashtable argsScale = new Hashtable();
-        argsScale.Add("time", showAniTime);
-        argsScale.Add("easeType", iTween.EaseType.easeInQuad);
-        argsScale.Add("oncomplete", "ChangeAlphaMaxEnd");
-        argsScale.Add("alpha", fAlphaMax);
-        argsScale.Add("delay", aniDelayTime);
+        Hashtable argsFade = new Hashtable();
+        argsFade.Add("time", showAniTime);
+        argsFade.Add("easeType", iTween.EaseType.easeInQuad);
+        argsFade.Add("oncomplete", "ChangeAlphaMaxEnd");
+        argsFade.Add("alpha", fAlphaMax);
+        argsFade.Add("delay", aniDelayTime);
 
-        iTween.FadeTo(gameObject, argsScale);
+        iTween.FadeTo(gameObject, argsFade);
     }
 
     /// <summary>
@@ -97,14 +97,14 @@ public class SwitchProperty : MonoBehaviour
 
     public void ChangeAlphaMin()
     {
-        Hashtable argsScale = new Hashtable();
-        argsScale.Add("time", showAniTime);
-        argsScale.Add("easeType", iTween.EaseType.easeInQuad);
-        argsScale.Add("oncomplete", "ChangeAlphaMinEnd");
-        argsScale.Add("alpha", fAlphaMin);
-        argsScale.Add("delay", aniDelayTime);
+        Hashtable argsFade = new Hashtable();
+        argsFade.Add("time", showAniTime);
+        argsFade.Add("easeType", iTween.EaseType.easeInQuad);
+        argsFade.Add("oncomplete", "ChangeAlphaMinEnd");
+        argsFade.Add("alpha", fAlphaMin);
+        argsFade.Add("delay", aniDelayTime);
 
-        iTween.FadeTo(gameObject, argsScale);
+        iTween.FadeTo(gameObject, argsFade);
     }
 
     private void ChangeAlphaMinEnd()

@@ -214,17 +214,17 @@ public class TSAppEventTrackerController : MonoBehaviour
 		new System.Security.Cryptography.RNGCryptoServiceProvider().GetBytes(randomArray);
 		// Only the 32-bit seed comes from the cryptographic generator; the characters themselves
 		// come from System.Random.
-		System.Random randomNumber = new System.Random(BitConverter.ToInt32(randomArray, 0));
+		System.Random random = new System.Random(BitConverter.ToInt32(randomArray, 0));
 
-		string _rtn = null;
-		string glob = custom;
-		if (useNum == true) { glob += "0123456789"; }
-		if (useLow == true) { glob += "abcdefghijklmnopqrstuvwxyz"; }
-		if (useUpp == true) { glob += "ABCDEFGHIJKLMNOPQRSTUVWXYZ"; }
-		if (useSpe == true) { glob += "!\"#$%&'()*+,-./:;<=>?@[\\]^_`{|}~"; }
-		// Next's upper bound is exclusive, so every index falls within glob.
-		for (int i = 0; i < length; i++) { _rtn += glob.Substring(randomNumber.Next(0, glob.Length), 1); }
-		return _rtn;
+		string result = null;
+		string charPool = custom;
+		if (useNum == true) { charPool += "0123456789"; }
+		if (useLow == true) { charPool += "abcdefghijklmnopqrstuvwxyz"; }
+		if (useUpp == true) { charPool += "ABCDEFGHIJKLMNOPQRSTUVWXYZ"; }
+		if (useSpe == true) { charPool += "!\"#$%&'()*+,-./:;<=>?@[\\]^_`{|}~"; }
+		// Next's upper bound is exclusive, so every index falls within charPool.
+		for (int i = 0; i < length; i++) { result += charPool.Substring(random.Next(0, charPool.Length), 1); }
+		return result;
 	}
 
 	/// <summary>

@@ -202,14 +202,14 @@ public class TSNotification : MonoBehaviour
 			finalDateTime = new DateTime(finalDateTime.Year, finalDateTime.Month, finalDateTime.Day, 8, 0, 5, DateTimeKind.Local);
 			TimeSpan finalSpan = finalDateTime - nowDateTime; //计算起始时间
 
-			string[] randStr = new string[] {"NotiContent1","NotiContent2","NotiContent3","NotiContent4"};
+			string[] contentKeys = new string[] {"NotiContent1","NotiContent2","NotiContent3","NotiContent4"};
 
 			// The whole seconds until the first call, then a one-day repeat. The body text is
 			// picked once here, so every repeat shows the same line until this is rescheduled.
 			Manager.Instance.ScheduleNotificationRepeating((int)finalSpan.TotalSeconds, 
 				TimeUtils.DaysToSeconds(1), 
 				MonoSingleton<LocalizationService>.Instance.GetTextByKey("NotiTitle1"),
-				MonoSingleton<LocalizationService>.Instance.GetTextByKey(randStr[UnityEngine.Random.Range(0,4)]),
+				MonoSingleton<LocalizationService>.Instance.GetTextByKey(contentKeys[UnityEngine.Random.Range(0,4)]),
 				DAILY_CALL,
 				userData,
 				"ts_profile",
